@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SellAnimation : MonoBehaviour {
+
+    public void destroy() {
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class FetchText : MonoBehaviour {
+
+    public FetchText() { }
+
+    void Start() { }
+}
