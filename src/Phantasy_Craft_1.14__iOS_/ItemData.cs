@@ -553,7 +553,7 @@ public class ItemData: MonoBehaviour {
             case "misc":
                 return 1;
             case "weapon": 
-                if(item.weapontype == "staff"){
+                if(item.weapontype == "Staff"){
                     return 2;
                 }else{
                     return 1;

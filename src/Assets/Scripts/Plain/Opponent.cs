@@ -1,5 +1,4 @@
 using UnityEngine;
-using Tree;
 public class Opponent : MonoBehaviour 
 {
 	public GameObject opponent;

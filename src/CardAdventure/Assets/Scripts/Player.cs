@@ -2066,7 +2066,7 @@ public class Player : MonoBehaviour {
 	 * if 2- no armor
 	 * 
 	 * **/
-	public bool applyDamage(int damage,string color, string type, int isMagic)
+	public bool applyDamage(int damage,string color, string type, int isMagic = 0)
 	{
 
 		this.instakill++;
