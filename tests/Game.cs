@@ -1,0 +1,26 @@
+// What every test shares: one game at a time, started fresh at the first scene as a player starts it.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Game
+{
+    // A new start of the game with nothing saved, its random rolls repeatable.
+    public static void StartNew(int seed = 1)
+    {
+        Host.Start();
+        PlayerPrefs.DeleteAll();
+        Random.InitState(seed);
+    }
+
+    public static void Tap(params string[] buttons)
+    {
+        foreach (string b in buttons) Assert.True(Host.Tap(b), "no button " + b + " to tap:\n" + Host.Screen());
+    }
+
+    public static bool Shows(string text) { return Host.Texts().Any(t => t.Contains(text)); }
+
+    public static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+}
