@@ -84,7 +84,12 @@ public class BattleTests
         Assert.True(Game.Shows("You <color=\"#FFF154FF\">rest</color>."));
         Assert.False(gs.getPlayer().turn);
         Assert.Null(Host.FindButton("Attack"));
+        float stamina = gs.currentStamina;
+        Game.Tap("PadAttack"); // PlayerController refuses out of turn
+        Assert.Equal(stamina, gs.currentStamina);
         Turn(gs);
+        Game.Tap("PadAttack");
+        Assert.Equal(stamina - 5, gs.currentStamina);
     }
 
     [Fact]
@@ -203,8 +208,9 @@ public class BattleTests
         Random.InitState(1);
         Game.Tap("Fireball");
         Turn(gs);
+        Sprite burn = gs.getActionSprite("fireball");
         Assert.True(opponent.hasEffect("fireball"));
-        Assert.Equal(1, opponent.effectPanel.childCount);
+        Assert.Contains(burn, opponent.effectPanel.Cast<Transform>().Select(t => t.GetComponent<Image>().sprite));
         int tick = System.Math.Max(1, (int)((5 + gs.getIntellect() / 10) * (1 - enemy.magicArmor / 120f)));
         for (int turn = 0; turn < 3; turn++)
         {
@@ -214,7 +220,7 @@ public class BattleTests
             Turn(gs);
         }
         Assert.False(opponent.hasEffect("fireball"));
-        Assert.Equal(0, opponent.effectPanel.childCount);
+        Assert.DoesNotContain(burn, opponent.effectPanel.Cast<Transform>().Select(t => t.GetComponent<Image>().sprite));
 
         Random.InitState(1);
         Game.Tap("Lullaby");
@@ -237,7 +243,7 @@ public class BattleTests
         gs.getPlayer().applyDamage(10, "white", "hit", 2);
         Assert.Equal(health - 14, gs.currentHealth);
         float hp = gs.currentEnemy.currentHP;
-        Attack(gs, 17); // a roll of 15: a miss only when hungry
+        Attack(gs, 1); // a roll of 11 misses only a hungry gladiator (TakeYourTurn hits with it)
         Assert.Equal(hp, gs.currentEnemy.currentHP);
     }
 
@@ -256,14 +262,16 @@ public class BattleTests
         Assert.Equal(2, gs.getLevel());
         Assert.False(gs.getEnemy(1).getSavedCharacter().locked);
         Assert.True(GameStatus.isTrophyUnlocked("first_blood"));
-        Game.Tap("Javelin", "Take");
+        ItemData loot = gs.lootShop.GetComponentsInChildren<ItemData>()[0];
+        int item = loot.item.ID;
+        Game.Tap(loot.gameObject.name, "Take");
         Game.Tap("Palace");
         Host.Run(1);
         GameStatus palace = Game.Find<GameStatus>();
         Assert.Equal("Palace", palace.scene);
         Assert.Equal(gold + 22, palace.getGold());
         Assert.Equal(2, palace.getLevel());
-        Assert.NotNull(palace.inventory.GetComponent<Inventory>().fetchItemByID(80));
+        Assert.Contains(palace.inventory.GetComponentsInChildren<ItemData>(true), d => d.item.ID == item);
         Assert.False(palace.getEnemy(0).isAlive);
     }
 

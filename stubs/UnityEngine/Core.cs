@@ -415,7 +415,7 @@ namespace UnityEngine
 
         internal static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
-            for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != null; t = t.BaseType)
+            for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Transform); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (Serialized(f) && TryCopy(f.GetValue(from), f.FieldType, map, out object value)) f.SetValue(to, value);
             if (from is Behaviour b) ((Behaviour)to).enabledSelf = b.enabledSelf;

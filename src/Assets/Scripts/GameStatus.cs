@@ -131,7 +131,7 @@ public class GameStatus : MonoBehaviour
 
     private int currentOpponentIndex = 0;
     private int currentChapterId = 1;
-    private string[] namesList = new string[33];
+    private string[] namesList = new string[34];
     private string text;
 
     public string scene;
@@ -757,7 +757,7 @@ public class GameStatus : MonoBehaviour
             }
 
             bool isRestarted = checkGameRest();
-            if (!isRestarted)
+            if (isRestarted)
             {
                 if (characterBuilderPlayer != null)
                 {
