@@ -50,17 +50,18 @@ public class BattleTests
     [Fact]
     public void EnterTheArena()
     {
-        GameStatus gs = Arena();
+        GameStatus gs = Arena(prepare: g => Learn(g, 4, 25));
         Enemy enemy = gs.currentEnemy;
         Assert.Equal("BattleScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.NotNull(GameObject.Find("Arena1"));
         Assert.Equal(gs.getSavedCharacter(0).characterName, gs.enemyName.text);
         Assert.Equal("Lv:1", gs.opponentLevelText.text);
-        Assert.Equal("104/104", gs.txtHP.text);
+        Assert.Equal("23/23", gs.txtMana.text);
         Assert.Equal((int)enemy.HP + "/" + (int)enemy.HP, gs.opponentTxtHP.text);
         Assert.Equal((int)enemy.SP + "/" + (int)enemy.SP, gs.opponentTxtStamina.text);
-        Assert.True(Game.Shows("HP:104 MP:23 SP:29") && Game.Shows("HP:" + (int)enemy.HP + " MP:"));
-        Assert.Equal(new[] { "Attack", "Block", "Shout", "Rest" }, gs.actionButtonPanel.Cast<Transform>().Select(t => t.name));
+        Assert.True(Game.Shows("HP:" + (int)gs.currentHealth + " MP:23 SP:29") && Game.Shows("HP:" + (int)enemy.HP + " MP:"));
+        Assert.Equal(new[] { "Attack", "Block", "Shout", "Rest", "Toughness" }, gs.actionButtonPanel.Cast<Transform>().Select(t => t.name));
+        Assert.Null(Host.FindButton("Toughness")); // passive
         Transform body = gs.characterBuilderPlayer.transform;
         Assert.Equal(gs.getPlayerSavedCharacter().getSprite(0), body.GetChild(0).GetComponent<SpriteRenderer>().sprite);
         Assert.Equal(1 + 8 / 30f * 0.25f, body.GetChild(0).localScale.x, 3);
@@ -116,7 +117,7 @@ public class BattleTests
         Player opponent = gs.getOpp();
         Random.InitState(3);
         Game.Tap("Shout");
-        Assert.Equal("!", opponent.transform.Find("PlayerCanvas/TextBubble/Bubble/Text").GetComponent<Text>().text);
+        Assert.Equal("!", opponent.transform.Find("PlayerCanvas/TextBubble/Bubble/Speech").GetComponent<Text>().text);
         Turn(gs);
 
         Game.Tap("Block");
@@ -129,21 +130,23 @@ public class BattleTests
     [Fact]
     public void SpellsPayFlyActOnTheCasterOrCharge()
     {
-        GameStatus gs = Arena("Mage", "AddIntellect", g => { Learn(g, 4, 4); Learn(g, 5, 10); Learn(g, 6, 7); });
-        Assert.Equal(new[] { "Attack", "Block", "Charge", "Rest", "Fireball", "Regeneration", "ThunderBall" },
-            gs.actionButtonPanel.Cast<Transform>().Select(t => t.name));
+        GameStatus gs = Arena("Mage", "AddIntellect", g => { Learn(g, 4, 4); Learn(g, 5, 7); });
+        Assert.Equal(new[] { "Attack", "Block", "Charge", "Rest", "Fireball", "ThunderBall" }, gs.actionButtonPanel.Cast<Transform>().Select(t => t.name));
         Enemy enemy = gs.currentEnemy;
         float mana = gs.currentMana, hp = enemy.currentHP;
+        Random.InitState(1);
         Game.Tap("Fireball");
         Turn(gs);
         Assert.Equal(mana - 8, gs.currentMana);
         Assert.True(enemy.currentHP < hp);
+        Assert.True(gs.getOpp().hasEffect("fireball"));
         Assert.Null(Host.FindButton("Fireball"));
 
-        Game.Tap("Regeneration");
+        float stamina = gs.currentStamina;
+        Game.Tap("Charge");
         Turn(gs);
-        Assert.True(gs.getPlayer().hasEffect("regen"));
-        Assert.Equal(1, gs.getPlayer().effectPanel.childCount);
+        Assert.Equal(stamina - 12, gs.currentStamina);
+        Assert.Equal(gs.mana, gs.currentMana);
 
         Game.Tap("ThunderBall");
         Assert.True(gs.getPlayer().hasEffect("charge"));
@@ -255,7 +258,13 @@ public class BattleTests
         for (int i = 0; i < 400 && Host.FindButton("Palace") == null; i++)
         {
             if (!gs.getPlayer().isTurn()) Host.Run(0.25f);
-            else Game.Tap(gs.currentStamina >= 5 ? "Attack" : "Rest");
+            else if (gs.currentStamina >= 5) Game.Tap("Attack");
+            else
+            {
+                Assert.Null(Host.FindButton("Attack")); // greyed out: the stamina can't pay it
+                Assert.Equal(0.4f, gs.actionButtonPanel.Find("Attack/Icon").GetComponent<Image>().color.r, 3);
+                Game.Tap("Rest");
+            }
         }
         Assert.True(Game.Shows("Defeated " + gs.getSavedCharacter(0).characterName));
         Assert.Equal(gold + 22, gs.getGold());
@@ -281,13 +290,14 @@ public class BattleTests
         GameStatus gs = Arena(prepare: g => g.setHunger(190));
         Host.Run(1);
         Assert.NotNull(Host.FindButton("Restart"));
-        Assert.Equal("You died from hunger...", GameStatus.getReasonOfDeath());
+        Assert.True(Game.Shows("You died from hunger..."));
         Assert.True(GameStatus.isTrophyUnlocked("first_death"));
         Game.Tap("Restart");
         Host.Run(1);
         Assert.Equal("Gladiators", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.NotNull(Host.FindButton("Warrior"));
-        Assert.Equal(1, Game.Find<GameStatus>().getLevel());
+        Assert.Equal(0, Game.Find<GameStatus>().getHunger());
+        Assert.Equal(1, Game.Find<GameStatus>().getDayCount());
     }
 
     [Fact]

@@ -20,16 +20,18 @@ public static class BattlePrefabs
 
     public static void Build()
     {
+        AnimationClip kill = Clip("kill", 0.6f, "killPlayer", 0.5f);
+        kill.behaviours = new StateMachineBehaviour[] { new Kill() };
         Gladiator = Controller(Clip("Hit_0", 0.5f, "hitOpponent", 0.2f, "moveBack", 0.4f), Clip("Hit_1", 0.6f, "criticalHit", 0.25f, "moveBack", 0.5f),
-            Clip("miss", 0.5f, "miss", 0.2f, "moveBack", 0.4f), Clip("kill", 0.6f, "killPlayer", 0.5f),
+            Clip("miss", 0.5f, "miss", 0.2f, "moveBack", 0.4f), kill,
             Clip("backStab", 0.6f, "backStab", 0.3f), Clip("pierce", 0.6f, "pierce", 0.3f), Clip("bash", 0.6f, "bash", 0.3f));
         for (int i = 0; i < 3; i++) Backgrounds[i] = Background("Arena" + (i + 1));
 
-        CBT = Prefabs.Make("CBT", typeof(Text), typeof(QuickAnimation));
+        CBT = Prefabs.Make("FloatingText", typeof(Text), typeof(QuickAnimation));
         Animate(CBT, Clip("float", 1f, "destroyObject", 1f));
-        Dust = Prefabs.Make("Dust", typeof(SpriteRenderer));
+        Dust = Prefabs.Make("Dust");
         TextBubble = Prefabs.Make("TextBubble");
-        Host.Add<Text>("Text", Host.Make("Bubble", TextBubble.transform).transform);
+        Host.Add<Text>("Speech", Host.Make("Bubble", TextBubble.transform).transform);
         EffectIcon = Prefabs.Make("EffectIcon", typeof(Image));
 
         Description = Prefabs.Make("ActionDescription", typeof(ActionDescription));

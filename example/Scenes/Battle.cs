@@ -90,6 +90,7 @@ public static class BattleSceneBuilder
         load.gameObject.SetActive(false);
 
         menus.gameOverMenu = Menu("GameOver", canvas);
+        menus.reasonOfDeathText = Host.Label("Reason", menus.gameOverMenu.transform);
         Host.Button("Restart", menus.gameOverMenu.transform, loadScreen.resetGame).onClick.AddListener(() => menus.ShowMenu(load));
         menus.winMenu = Menu("Victory", canvas);
         gs.endGameText = Host.Label("Rewards", menus.winMenu.transform);
@@ -105,21 +106,17 @@ public static class BattleSceneBuilder
     // canvas of its floating text and text bubble, child 2 its shadow.
     static CharacterBuilder Fighter(string name, Transform arena, float x)
     {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        go.SetActive(false);
-        go.transform.SetParent(arena, false);
+        GameObject go = Host.Make(name, arena, typeof(RectTransform), typeof(Player), typeof(AudioSource), typeof(BoxCollider2D));
         go.transform.localPosition = new Vector3(x, 0f, 0f);
         go.tag = name;
-        Player player = go.AddComponent<Player>();
-        go.AddComponent<AudioSource>();
-        go.AddComponent<BoxCollider2D>().isTrigger = true;
+        go.GetComponent<BoxCollider2D>().isTrigger = true;
+        Player player = go.GetComponent<Player>();
         CharacterBuilder body = CharacterParts.Build("Sprite", go.transform, null, name == "Player", false);
         body.player = player;
         body.gameObject.AddComponent<Animator>().runtimeAnimatorController = BattlePrefabs.Gladiator;
         Host.Make("PlayerCanvas", go.transform);
         player.spriteShaddow = Host.Make("Shadow", go.transform, typeof(SpriteRenderer)).transform;
         player.effectImagePrefab = BattlePrefabs.EffectIcon;
-        go.SetActive(true);
         return body;
     }
 

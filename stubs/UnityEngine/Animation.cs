@@ -13,6 +13,8 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length;
+        // Not Unity's: the StateMachineBehaviours of the state that plays this clip (Unity keeps them on the state).
+        public StateMachineBehaviour[] behaviours = new StateMachineBehaviour[0];
         internal readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
         public AnimationEvent[] events { get { return eventList.ToArray(); } }
         public void AddEvent(AnimationEvent e) { eventList.Add(e); eventList.Sort((a, b) => a.time.CompareTo(b.time)); }
@@ -64,6 +66,7 @@ namespace UnityEngine
             parameters.Remove(name);
             current = clip;
             clipTime = -1e-4f;
+            foreach (StateMachineBehaviour b in clip.behaviours) b.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0);
         }
         public void ResetTrigger(string name) { parameters.Remove(name); }
         public void SetBool(string name, bool value) { parameters[name] = value; }

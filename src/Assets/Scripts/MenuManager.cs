@@ -1,10 +1,12 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public class MenuManager : MonoBehaviour
 {
     public Menu currentMenu;
     public Menu gameOverMenu, winMenu, gameFinishedMenu, dialogMenu;
     public GameObject continueButton;
+    public Text reasonOfDeathText;
 
     public void ShowMenu(Menu menu)
     {
@@ -18,6 +20,7 @@ public class MenuManager : MonoBehaviour
 
     public void ShowGameOverMenu()
     {
+        reasonOfDeathText.text = GameStatus.getReasonOfDeath();
         ShowMenu(gameOverMenu);
     }
 
