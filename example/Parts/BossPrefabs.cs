@@ -11,28 +11,28 @@ public static class BossPrefabs
 
     public static void Build()
     {
-        Boss1 = Fighter("Boss1", Clip("smash", 1f, "smashGround", 0.4f, "finishAction", 0.8f));
-        Boss2 = Fighter("Boss2", Clip("shoot", 1f, "castDarkMissile", 0.3f, "finishAction", 0.8f),
+        // A fighter that walks up ends in its strike: hit, critical hit (Boss has no other blow) or miss, then back.
+        AnimationClip[] melee = { Clip("Hit_0", 0.6f, "hitOpponent", 0.3f, "moveBack", 0.5f),
+            Clip("Hit_1", 0.6f, "hitOpponent", 0.3f, "moveBack", 0.5f), Clip("miss", 0.5f, "moveBack", 0.4f) };
+        Boss1 = Fighter("Boss1", melee, Clip("smash", 1f, "smashGround", 0.4f, "finishAction", 0.8f));
+        Boss2 = Fighter("Boss2", null, Clip("shoot", 1f, "castDarkMissile", 0.3f, "finishAction", 0.8f),
             Clip("Cast", 1f, "boss2SelfCast", 0.3f, "finishAction", 0.8f),
             Clip("ultimate", 1.5f, "pull", 0.2f, "throwUp", 0.5f, "throwDown", 0.8f, "throwBack", 1.1f, "finishAction", 1.4f));
-        Boss3A = Fighter("Boss3A", Clip("Transform", 1.2f, "bossTransform", 1f));
+        Boss3A = Fighter("Boss3A", null, Clip("Transform", 1.2f, "bossTransform", 1f));
         // The transformed boss enters with its own clip, after which its dialog comes.
-        Boss3 = Fighter("Boss3", Clip("appear", 0.5f, "showNextDialog", 0.4f), Clip("Hit_0", 1f, "castSlash", 0.4f, "finishAction", 0.9f),
+        Boss3 = Fighter("Boss3", null, Clip("appear", 0.5f, "showNextDialog", 0.4f), Clip("Hit_0", 1f, "castSlash", 0.4f, "finishAction", 0.9f),
             Clip("Cast", 1f, "castDarkMissile", 0.4f, "finishAction", 0.9f), Clip("ultimate", 1.2f, "smashGround", 0.5f, "finishAction", 1f));
         Boss3.AddComponent<DefaultState>().clip = "appear";
-        Critters = new[] { Fighter("Rat"), Fighter("UndeadWarrior"), Fighter("Bat"), Fighter("Ghost") };
+        Critters = new[] { Fighter("Rat", melee), Fighter("UndeadWarrior", melee), Fighter("Bat", melee), Fighter("Ghost", melee) };
     }
 
-    // A fighter: Boss and Animator on the object (Boss.initiate takes a sprite from each child); its own clips, then the
-    // melee strike its walk up ends in (Hit_0, Hit_1 or miss, unless its own replace them) and its death.
-    static GameObject Fighter(string name, params AnimationClip[] own)
+    // A fighter: Boss and Animator on the object (Boss.initiate takes a sprite from each child), its clips and its death.
+    static GameObject Fighter(string name, AnimationClip[] melee, params AnimationClip[] own)
     {
         GameObject go = Prefabs.Make(name, typeof(Boss), typeof(Animator));
         Host.Make("Body", go.transform, typeof(SpriteRenderer));
-        List<AnimationClip> clips = new List<AnimationClip>(own);
-        foreach (AnimationClip c in new[] { Clip("Hit_0", 0.6f, "hitOpponent", 0.3f, "moveBack", 0.5f),
-            Clip("Hit_1", 0.6f, "hitOpponent", 0.3f, "moveBack", 0.5f), Clip("miss", 0.5f, "moveBack", 0.4f), Clip("kill", 0.6f, "die", 0.5f) })
-            if (!clips.Exists(o => o.name == c.name)) clips.Add(c);
+        List<AnimationClip> clips = new List<AnimationClip>(own) { Clip("kill", 0.6f, "die", 0.5f) };
+        if (melee != null) clips.AddRange(melee);
         go.GetComponent<Animator>().runtimeAnimatorController = BattlePrefabs.Controller(clips.ToArray());
         return go;
     }

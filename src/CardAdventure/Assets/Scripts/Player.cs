@@ -594,6 +594,7 @@ public class Player : MonoBehaviour {
 	public void critterAttack()
 	{
 		this.spriteTransform.GetComponent<Animator>().SetTrigger("Hit_0");
+		this.nextDamage = this.gameStatus.getOpponentDamage();
 		this.startAction();
 	}
 
