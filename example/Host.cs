@@ -75,7 +75,8 @@ public static class Host
         foreach (GameObject go in Visible())
         {
             Button b = go.GetComponent<Button>();
-            if (go.name == name && b != null && b.enabled && b.IsInteractable()) return b;
+            Graphic g = go.GetComponent<Graphic>();
+            if (go.name == name && b != null && b.enabled && b.IsInteractable() && (g == null || g.raycastTarget)) return b;
         }
         return null;
     }

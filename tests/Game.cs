@@ -1,4 +1,5 @@
 // What every test shares: one game at a time, started fresh at the first scene as a player starts it.
+using System.Diagnostics;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -23,4 +24,20 @@ public static class Game
     public static bool Shows(string text) { return Host.Texts().Any(t => t.Contains(text)); }
 
     public static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+
+    // A run of the host as its own process saving to one PLAYERPREFS_FILE, as a player quits and comes back.
+    public static string RunHost(string prefs, string taps)
+    {
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + typeof(Host).Assembly.Location + "\"")
+        { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+        start.Environment["PLAYERPREFS_FILE"] = prefs;
+        using Process p = Process.Start(start);
+        p.ErrorDataReceived += (s, e) => { };
+        p.BeginErrorReadLine();
+        p.StandardInput.Write(taps);
+        p.StandardInput.Close();
+        string screens = p.StandardOutput.ReadToEnd();
+        p.WaitForExit();
+        return screens;
+    }
 }

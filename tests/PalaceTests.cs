@@ -1,5 +1,4 @@
 // Issue 5: the Palace, the hub between fights.
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -197,21 +196,6 @@ public class PalaceTests
         Assert.True(Game.Shows("Tap the Arena"));
     }
 
-    static string RunHost(string prefs, string taps)
-    {
-        ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + typeof(Host).Assembly.Location + "\"")
-        { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-        start.Environment["PLAYERPREFS_FILE"] = prefs;
-        using Process p = Process.Start(start);
-        p.ErrorDataReceived += (s, e) => { };
-        p.BeginErrorReadLine();
-        p.StandardInput.Write(taps);
-        p.StandardInput.Close();
-        string screens = p.StandardOutput.ReadToEnd();
-        p.WaitForExit();
-        return screens;
-    }
-
     [Fact]
     public void LeavingSavesThePalaceAndBothAReturnAndANewRunShowItUnchanged()
     {
@@ -234,8 +218,8 @@ public class PalaceTests
         string prefs = Path.GetTempFileName();
         File.Delete(prefs);
         string enter = "Start\nWarrior\nAddStrength\nAddStrength\nAddStrength\nApply\nBegin\nwait 1\nSkip\nClose\nShop\n";
-        string[] first = RunHost(prefs, enter + "Leave\nGladiator\nSleep\nwait 2\n").Split("== ");
-        string[] second = RunHost(prefs, "Start\nContinue\nwait 1\nSkip\nShop\n").Split("== ");
+        string[] first = Game.RunHost(prefs, enter + "Leave\nGladiator\nSleep\nwait 2\n").Split("== ");
+        string[] second = Game.RunHost(prefs, "Start\nContinue\nwait 1\nSkip\nShop\n").Split("== ");
         File.Delete(prefs);
         Assert.Contains("Day 2", second[^2]);
         Assert.Equal(first[12].Split("[buttons]")[1], second[^1].Split("[buttons]")[1]);

@@ -1,5 +1,4 @@
 // Issue 4: start the game, create a character, begin the journey, continue a game.
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -117,31 +116,15 @@ public class StartTests
         Assert.Contains("AddStrength", Host.Buttons());
     }
 
-    // Two runs of the host saving to one PLAYERPREFS_FILE, as a player quits and comes back.
-    static string RunHost(string prefs, string taps)
-    {
-        ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + typeof(Host).Assembly.Location + "\"")
-        { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-        start.Environment["PLAYERPREFS_FILE"] = prefs;
-        using Process p = Process.Start(start);
-        p.ErrorDataReceived += (s, e) => { };
-        p.BeginErrorReadLine();
-        p.StandardInput.Write(taps);
-        p.StandardInput.Close();
-        string screens = p.StandardOutput.ReadToEnd();
-        p.WaitForExit();
-        return screens;
-    }
-
     [Fact]
     public void ANewStartOffersTheWayBackIntoTheGameUnderWay()
     {
         string prefs = Path.GetTempFileName();
         File.Delete(prefs);
-        string first = RunHost(prefs, "Start\nWarrior\nAddStrength\nAddStrength\nAddStrength\nApply\nBegin\n");
+        string first = Game.RunHost(prefs, "Start\nWarrior\nAddStrength\nAddStrength\nAddStrength\nApply\nBegin\n");
         Assert.Contains("== Palace ==", first);
         Assert.DoesNotContain("Continue", first);
-        string[] second = RunHost(prefs, "Start\nContinue\n").Split("== ");
+        string[] second = Game.RunHost(prefs, "Start\nContinue\n").Split("== ");
         Assert.Contains(", Continue", second[2]);
         Assert.StartsWith("Palace ==", second[3]);
         Assert.Contains("104/104", second[3]);

@@ -10,7 +10,7 @@ public static class InventoryParts
     public static void BuildPrefabs()
     {
         slot = Prefabs.Make("Slot", typeof(Image), typeof(ItemSlot));
-        shopSlot = Prefabs.Make("ShopSlot", typeof(Image), typeof(ItemSlot));
+        shopSlot = Prefabs.Make("ShopSlot", typeof(ItemSlot));
         shopSlot.GetComponent<ItemSlot>().location = 1;
 
         item = new GameObject("Item", typeof(RectTransform), typeof(Image), typeof(Button), typeof(ItemData));
@@ -20,16 +20,16 @@ public static class InventoryParts
         Host.Label("Qty", item.transform);
         data.itemGlow = Host.Make("Glow", item.transform, typeof(Image));
         Transform marks = Host.Make("Enchantments", data.itemGlow.transform).transform;
-        for (int i = 0; i < 3; i++) Host.Make("Enchantment", marks, typeof(Image)).SetActive(false);
+        for (int i = 0; i < 3; i++) Host.Make("Enchantment", marks).SetActive(false);
         data.itemBar = Host.Make("Bar", item.transform);
         data.itemGreenBarImg = Host.Add<Image>("Wear", data.itemBar.transform);
         item.GetComponent<Button>().onClick.AddListener(data.ShowItemDescription);
 
-        gold = Prefabs.Make("GoldItem", typeof(Image));
+        gold = Prefabs.Make("GoldItem");
         Host.Label("GoldAmount", gold.transform);
 
-        pageDot = Prefabs.Make("PageDot", typeof(Image), typeof(Button), typeof(PageIndicator), typeof(PageName));
-        Host.Label("Page", Host.Make("On", pageDot.transform, typeof(Image)).transform);
+        pageDot = Prefabs.Make("PageDot", typeof(Button), typeof(PageIndicator), typeof(PageName));
+        Host.Label("Page", Host.Make("On", pageDot.transform).transform);
         pageDot.GetComponent<Button>().onClick.AddListener(pageDot.GetComponent<PageIndicator>().goToPage);
 
         priceTag = Prefabs.Make("PriceTag", typeof(Text));
@@ -40,7 +40,7 @@ public static class InventoryParts
     // A short effect that plays when it shows and removes itself at its end (SellAnimation.destroy).
     static GameObject Animation(string name)
     {
-        GameObject go = Prefabs.Make(name, typeof(Image), typeof(Animator), typeof(SellAnimation));
+        GameObject go = Prefabs.Make(name, typeof(Animator), typeof(SellAnimation));
         go.GetComponent<Animator>().runtimeAnimatorController = BattlePrefabs.Controller(BattlePrefabs.Clip("play", 0.5f, "destroy", 0.5f));
         go.AddComponent<DefaultState>().clip = "play";
         return go;
@@ -68,14 +68,14 @@ public static class InventoryParts
         inv.goldText = new Text[0];
 
         GameObject bag = inv.inventoryPanel = Host.Make("BagPanel", holder.transform);
-        inv.inventorySlotPanel = finder.InventorySlotPanel = Host.Make("Slots", bag.transform).transform;
-        inv.equipedSlotPanel = finder.EquipmentPanel = Host.Make("Equipment", bag.transform).transform;
+        inv.inventorySlotPanel = Host.Make("Slots", bag.transform).transform;
+        inv.equipedSlotPanel = Host.Make("Equipment", bag.transform).transform;
         foreach (string place in new[] { "Weapon", "Helmet", "Shield", "Armor", "Ring", "Ring" })
         {
             Transform equipSlot = Host.Make(place, inv.equipedSlotPanel, typeof(ItemSlot)).transform;
             equipSlot.GetComponent<ItemSlot>().location = 1;
-            Host.Make("Empty", equipSlot, typeof(Image));
-            Host.Make("Glow", equipSlot, typeof(Image)).SetActive(false);
+            Host.Make("Empty", equipSlot);
+            Host.Make("Glow", equipSlot).SetActive(false);
         }
         finder.InventoryBackButtonParent = Host.Make("BagBack", bag.transform);
         Host.Button("CloseBag", finder.InventoryBackButtonParent.transform, finder.setInventory).onClick.AddListener(() => bag.SetActive(false));
@@ -126,7 +126,7 @@ public static class InventoryParts
     {
         Transform panel = Host.Make(name + "Panel", description).transform;
         Transform button = Host.Button(name, panel, onClick).transform;
-        Host.Make("Coin", button, typeof(Image));
+        Host.Make("Coin", button);
         Host.Label("Price", button);
         panel.gameObject.SetActive(false);
         return panel;

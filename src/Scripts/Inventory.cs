@@ -404,7 +404,7 @@ public class Inventory : MonoBehaviour
 	}
 
 	public int getEmptyInventoryIndex(){
-		for (int i = 0; i < savedItemList.Length - equipmentSlotCount; i++) {
+		for (int i = 0; i < savedItemList.Length - equipmentSlotCount - 1; i++) {
 			if (savedItemList [i].ID == -1) {
 				return i;
 			}
