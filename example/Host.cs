@@ -2,6 +2,7 @@
 // and reads the screen.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -52,15 +53,8 @@ public static class Host
     public static IEnumerable<GameObject> Visible()
     {
         List<GameObject> shown = new List<GameObject>();
-        foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<Transform>().ConvertRoots()) Walk(root.transform, shown);
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) if (t.parent == null) Walk(t, shown);
         return shown;
-    }
-
-    static List<GameObject> ConvertRoots(this Transform[] all)
-    {
-        List<GameObject> found = new List<GameObject>();
-        foreach (Transform t in all) if (t.parent == null) found.Add(t.gameObject);
-        return found;
     }
 
     static void Walk(Transform t, List<GameObject> shown)
@@ -70,15 +64,18 @@ public static class Host
         foreach (Transform child in t) Walk(child, shown);
     }
 
+    // A button a player can tap: enabled, interactable, and its own graphic catches the touch.
+    static bool Tappable(GameObject go)
+    {
+        Button b = go.GetComponent<Button>();
+        Graphic g = go.GetComponent<Graphic>();
+        return b != null && b.enabled && b.IsInteractable() && (g == null || g.raycastTarget);
+    }
+
     public static Button FindButton(string name)
     {
-        foreach (GameObject go in Visible())
-        {
-            Button b = go.GetComponent<Button>();
-            Graphic g = go.GetComponent<Graphic>();
-            if (go.name == name && b != null && b.enabled && b.IsInteractable() && (g == null || g.raycastTarget)) return b;
-        }
-        return null;
+        GameObject go = Visible().FirstOrDefault(v => v.name == name && Tappable(v));
+        return go == null ? null : go.GetComponent<Button>();
     }
 
     // A player's tap on the named button: press, click, release; then the frames of half a second run.
@@ -105,33 +102,20 @@ public static class Host
         return true;
     }
 
-    public static List<string> Texts()
+    // The texts on screen: each enabled Text of a visible object that says something.
+    static IEnumerable<Text> Shown()
     {
-        List<string> texts = new List<string>();
-        foreach (GameObject go in Visible())
-        {
-            Text t = go.GetComponent<Text>();
-            if (t != null && t.enabled && !string.IsNullOrEmpty(t.text)) texts.Add(t.text);
-        }
-        return texts;
+        return Visible().Select(go => go.GetComponent<Text>()).Where(t => t != null && t.enabled && !string.IsNullOrEmpty(t.text));
     }
 
-    public static List<string> Buttons()
-    {
-        List<string> names = new List<string>();
-        foreach (GameObject go in Visible())
-            if (FindButton(go.name) == go.GetComponent<Button>() && go.GetComponent<Button>() != null) names.Add(go.name);
-        return names;
-    }
+    public static List<string> Texts() { return Shown().Select(t => t.text).ToList(); }
+
+    public static List<string> Buttons() { return Visible().Where(Tappable).Select(go => go.name).Distinct().ToList(); }
 
     public static string Screen()
     {
         StringBuilder s = new StringBuilder("== " + SceneManager.GetActiveScene().name + " ==\n");
-        foreach (GameObject go in Visible())
-        {
-            Text t = go.GetComponent<Text>();
-            if (t != null && t.enabled && !string.IsNullOrEmpty(t.text)) s.Append(go.name + ": " + t.text.Replace("\n", " / ")).Append('\n');
-        }
+        foreach (Text t in Shown()) s.Append(t.name + ": " + t.text.Replace("\n", " / ")).Append('\n');
         s.Append("[buttons] ").Append(string.Join(", ", Buttons())).Append('\n');
         return s.ToString();
     }

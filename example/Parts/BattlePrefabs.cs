@@ -119,7 +119,8 @@ public static class BattlePrefabs
         return splash.gameObject;
     }
 
-    static void Animate(GameObject go, AnimationClip clip)
+    // The clip an object plays whenever it shows (its Animator's default state).
+    public static void Animate(GameObject go, AnimationClip clip)
     {
         go.AddComponent<Animator>().runtimeAnimatorController = Controller(clip);
         go.AddComponent<DefaultState>().clip = clip.name;

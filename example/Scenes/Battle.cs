@@ -121,7 +121,8 @@ public static class BattleSceneBuilder
     }
 
     // A bar whose loss trails behind it (TrailingBar).
-    static Image Bar(string name, Transform parent)
+    // A bar that trails behind its value (TrailingBar), shown in the arena and the Palace.
+    public static Image Bar(string name, Transform parent)
     {
         TrailingBar bar = Host.Make(name, parent, typeof(Image), typeof(TrailingBar)).GetComponent<TrailingBar>();
         bar.selfImage = bar.GetComponent<Image>();

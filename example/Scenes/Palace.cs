@@ -87,11 +87,11 @@ public static class PalaceScene
         // Always on screen: gold, the bars, the portrait, the effects, the news line, the day, a new trophy.
         Host.Label("Gold", Host.Add<Gold>("GoldPanel", ui).transform);
         Transform bars = Host.Make("Bars", ui, typeof(Animator)).transform;
-        gs.barHP = Bar("HealthBar", bars);
+        gs.barHP = BattleSceneBuilder.Bar("HealthBar", bars);
         gs.txtHP = Host.Label("HP", bars);
-        gs.barMP = Bar("ManaBar", bars);
+        gs.barMP = BattleSceneBuilder.Bar("ManaBar", bars);
         gs.txtMana = Host.Label("Mana", bars);
-        gs.barSP = Bar("StaminaBar", bars);
+        gs.barSP = BattleSceneBuilder.Bar("StaminaBar", bars);
         gs.txtStamina = Host.Label("Stamina", bars);
         gs.arrowStats = Host.Label("PointsArrow", ui, "Points to spend!").gameObject;
         characterPicture picture = Host.Add<characterPicture>("Portrait", ui);
@@ -108,11 +108,11 @@ public static class PalaceScene
         day.dayText = day.GetComponent<Text>();
         day.gameObject.SetActive(false);
         cam.dayDisplay = day.gameObject;
-        TrophyAnimation newTrophy = Host.Make("NewTrophy", ui, typeof(TrophyAnimation), typeof(Animator), typeof(DefaultState)).GetComponent<TrophyAnimation>();
+        TrophyAnimation newTrophy = Host.Make("NewTrophy", ui, typeof(TrophyAnimation)).GetComponent<TrophyAnimation>();
         newTrophy.gameStatus = gs;
         newTrophy.trophyImage = Host.Add<Image>("TrophyImage", newTrophy.transform);
         newTrophy.trophyText = Host.Label("TrophyName", newTrophy.transform);
-        Play(newTrophy.gameObject, BattlePrefabs.Clip("show", 3f, "hideTrophy", 3f));
+        BattlePrefabs.Animate(newTrophy.gameObject, BattlePrefabs.Clip("show", 3f, "hideTrophy", 3f));
         ImageLoader imageLoader = Host.Add<ImageLoader>("ImageLoader", ui);
         gs.abilityPanelObj = Host.Add<AbilityPanel>("AbilityPanel", ui).gameObject;
         gs.abilityPanelObj.GetComponent<AbilityPanel>().gameStatus = gs;
@@ -355,25 +355,10 @@ public static class PalaceScene
         return (RectTransform)go.transform;
     }
 
-    static Image Bar(string name, Transform parent)
-    {
-        TrailingBar bar = Host.Make(name, parent, typeof(Image), typeof(TrailingBar)).GetComponent<TrailingBar>();
-        bar.selfImage = bar.GetComponent<Image>();
-        bar.trailImage = Host.Add<Image>("Trail", bar.transform);
-        return bar.selfImage;
-    }
-
-    // The clip an object plays whenever it shows (its Animator's default state).
-    static void Play(GameObject go, AnimationClip clip)
-    {
-        go.GetComponent<Animator>().runtimeAnimatorController = BattlePrefabs.Controller(clip);
-        go.GetComponent<DefaultState>().clip = clip.name;
-    }
-
     static TextBubble Bubble(string name, Transform parent, bool isTrainer, bool isMagic)
     {
-        TextBubble bubble = Host.Make(name, parent, typeof(TextBubble), typeof(Animator), typeof(DefaultState)).GetComponent<TextBubble>();
-        Play(bubble.gameObject, BattlePrefabs.Clip("greet", 2f, "playBubbleSound", 0f, "hide", 2f));
+        TextBubble bubble = Host.Make(name, parent, typeof(TextBubble)).GetComponent<TextBubble>();
+        BattlePrefabs.Animate(bubble.gameObject, BattlePrefabs.Clip("greet", 2f, "playBubbleSound", 0f, "hide", 2f));
         bubble.greetText = Host.Label("Greeting", bubble.transform);
         bubble.isTrainer = isTrainer;
         bubble.isMagic = isMagic;

@@ -35,13 +35,7 @@ namespace UnityEngine
         public AnimationClip clip { get; internal set; }
     }
 
-    public struct AnimatorStateInfo
-    {
-        internal string stateName;
-        public float length { get; internal set; }
-        public float normalizedTime { get; internal set; }
-        public bool IsName(string name) { return stateName == name; }
-    }
+    public struct AnimatorStateInfo { }
 
     public abstract class StateMachineBehaviour : ScriptableObject
     {
@@ -66,24 +60,16 @@ namespace UnityEngine
             parameters.Remove(name);
             current = clip;
             clipTime = -1e-4f;
-            foreach (StateMachineBehaviour b in clip.behaviours) b.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0);
+            foreach (StateMachineBehaviour b in clip.behaviours) b.OnStateEnter(this, new AnimatorStateInfo(), 0);
         }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0; }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
             return current == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = current } };
-        }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            return current == null ? new AnimatorStateInfo()
-                : new AnimatorStateInfo { stateName = current.name, length = current.length, normalizedTime = clipTime / current.length };
         }
 
         // Plays the current clip on by dt, sending the events it passes; the clip ends at its length.

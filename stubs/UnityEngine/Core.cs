@@ -122,8 +122,6 @@ namespace UnityEngine
             Engine.Walk(this, go => { if (includeInactive || go.activeInHierarchy) found.AddRange(go.GetComponents<T>()); });
             return found.ToArray();
         }
-        public bool CompareTag(string t) { return tag == t; }
-
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
         public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -135,11 +133,6 @@ namespace UnityEngine
         {
             return Engine.objects.Find(go => !go.destroyed && go.name == name && go.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag)
-        {
-            return Engine.objects.Find(go => !go.destroyed && go.tag == tag && go.activeInHierarchy);
-        }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
     }
 
     public class Component : Object
@@ -154,7 +147,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
-        public bool CompareTag(string t) { return owner.tag == t; }
         public void SendMessage(string methodName) { owner.SendMessage(methodName, null); }
         public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
     }
@@ -181,13 +173,6 @@ namespace UnityEngine
             Engine.Resume(c);
             return c;
         }
-        public void StopAllCoroutines() { Engine.coroutines.ForEach(c => { if (c.owner == this) c.done = true; }); }
-        public void Invoke(string methodName, float time)
-        {
-            Engine.invokes.Add(new KeyValuePair<float, Action>(Time.time + time, () => Engine.Call(this, methodName, null, false)));
-        }
-        public void CancelInvoke() { }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -196,7 +181,6 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
@@ -215,7 +199,6 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Animator> animators = new List<Animator>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<KeyValuePair<float, Action>> invokes = new List<KeyValuePair<float, Action>>();
         internal static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         static readonly HashSet<long> touching = new HashSet<long>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
@@ -236,7 +219,7 @@ namespace UnityEngine
                 {
                     if (!(c is MonoBehaviour mb) || c.destroyed) continue;
                     if (active && !mb.awoken) { mb.awoken = true; Call(mb, "Awake", null, false); }
-                    bool on = active && mb.enabledSelf && !mb.destroyed && go.activeInHierarchy;
+                    bool on = mb.enabledSelf && !mb.destroyed && go.activeInHierarchy;
                     if (on && !mb.onEnabled) { mb.onEnabled = true; Call(mb, "OnEnable", null, false); }
                     else if (!on && mb.onEnabled)
                     {
@@ -311,8 +294,6 @@ namespace UnityEngine
                 if (Live(mb) && !mb.started) { mb.started = true; Call(mb, "Start", null, false); }
             foreach (MonoBehaviour mb in behaviours.ToArray())
                 if (Live(mb) && mb.started) Call(mb, "Update", null, false);
-            foreach (KeyValuePair<float, Action> inv in invokes.ToArray())
-                if (Time.time >= inv.Key) { invokes.Remove(inv); inv.Value(); }
             foreach (Coroutine c in coroutines.ToArray())
                 if (!c.done && !c.owner.destroyed && Ready(c)) Resume(c);
             coroutines.RemoveAll(c => c.done || c.owner.destroyed);
@@ -457,7 +438,6 @@ namespace UnityEngine
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public abstract class UnityEventBase
@@ -481,12 +461,5 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
-    }
-
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
     }
 }

@@ -7,14 +7,12 @@ namespace UnityEngine
     {
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
-        public static int frameCount { get; private set; }
 
         // Not Unity's: the host runs one frame of the given length (Unity's player loop does this itself).
         public static void Step(float seconds)
         {
             deltaTime = seconds;
             time += seconds;
-            frameCount++;
             Engine.Step();
         }
     }
@@ -23,7 +21,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get { return isDone ? 1 : 0; } }
-        public bool allowSceneActivation = true;
     }
 }
 
