@@ -13,8 +13,7 @@ public static class InventoryParts
         shopSlot = Prefabs.Make("ShopSlot", typeof(ItemSlot));
         shopSlot.GetComponent<ItemSlot>().location = 1;
 
-        item = new GameObject("Item", typeof(RectTransform), typeof(Image), typeof(Button), typeof(ItemData));
-        item.transform.SetParent(Prefabs.Holder, false);
+        item = Prefabs.Make("Item", typeof(RectTransform), typeof(Image), typeof(Button), typeof(ItemData));
         ItemData data = item.GetComponent<ItemData>();
         Host.Label("Level", item.transform);
         Host.Label("Qty", item.transform);

@@ -120,7 +120,6 @@ public static class BattleSceneBuilder
         return body;
     }
 
-    // A bar whose loss trails behind it (TrailingBar).
     // A bar that trails behind its value (TrailingBar), shown in the arena and the Palace.
     public static Image Bar(string name, Transform parent)
     {

@@ -38,32 +38,7 @@ public static class GladiatorsScene
         gs.characterBuilderPlayer = CharacterParts.Build("Gladiator", creation, gs, true, true);
 
         // The stat texts share a parent whose Animator createPointAnimation makes glow.
-        Transform stats = Host.Make("Stats", creation, typeof(Animator)).transform;
-        gs.txtLevel = Host.Label("Level", stats);
-        gs.txtClassName = Host.Label("Class", stats);
-        gs.txtHP = Host.Label("HP", stats);
-        gs.txtMana = Host.Label("Mana", stats);
-        gs.txtStamina = Host.Label("Stamina", stats);
-        gs.txtAttack = Host.Label("Attack", stats);
-        gs.txtArmor = Host.Label("Armor", stats);
-        gs.txtAbility = Host.Label("Ability", stats);
-        gs.txtStr = Host.Label("Strength", stats);
-        gs.txtAgi = Host.Label("Agility", stats);
-        gs.txtInt = Host.Label("Intellect", stats);
-        gs.txtLuck = Host.Label("Luck", stats);
-        gs.txtPointsToAllocate = Host.Label("Points", stats);
-
-        // The attribute buttons and their icons show once a class is chosen (setClass → setAttributesActive).
-        gs.strButton = Hidden(Host.Button("AddStrength", creation, () => gs.addPoint("strength")).gameObject);
-        gs.agiButton = Hidden(Host.Button("AddAgility", creation, () => gs.addPoint("agility")).gameObject);
-        gs.intButton = Hidden(Host.Button("AddIntellect", creation, () => gs.addPoint("intellect")).gameObject);
-        gs.luckButton = Hidden(Host.Button("AddLuck", creation, () => gs.addPoint("luck")).gameObject);
-        gs.strImg = Hidden(Host.Add<Image>("StrengthIcon", creation).gameObject);
-        gs.agiImg = Hidden(Host.Add<Image>("AgilityIcon", creation).gameObject);
-        gs.intImg = Hidden(Host.Add<Image>("IntellectIcon", creation).gameObject);
-        gs.luckImg = Hidden(Host.Add<Image>("LuckIcon", creation).gameObject);
-        gs.resetButton = Hidden(Host.Button("Reset", creation, gs.resetAttributes).gameObject);
-        gs.applyButton = Hidden(Host.Button("Apply", creation, gs.applyAttribute).gameObject);
+        Attributes(gs, Host.Make("Stats", creation, typeof(Animator)).transform, creation, true);
 
         GameObject loadObject = Host.Make("LoadScreen", canvas.transform, typeof(Menu), typeof(LoadScreen));
         LoadScreen load = loadObject.GetComponent<LoadScreen>();
@@ -78,6 +53,40 @@ public static class GladiatorsScene
         begin.onClick.AddListener(() => menus.ShowMenu(gs.LoadScreen));
         gs.startButton = Hidden(begin.gameObject);
         menus.continueButton = Hidden(Host.Button("Continue", creation, () => menus.ShowMenu(gs.LoadScreen)).gameObject);
+    }
+
+    // The figures GameStatus writes, and the attribute points' buttons and icons. While the gladiator is created they show
+    // once a class is chosen (setClass → setAttributesActive); later only reset and apply wait for a point to be spent.
+    public static void Attributes(GameStatus gs, Transform figures, Transform buttons, bool creating)
+    {
+        gs.txtLevel = Host.Label("Level", figures);
+        gs.txtClassName = Host.Label("Class", figures);
+        if (creating)
+        {
+            gs.txtHP = Host.Label("HP", figures);
+            gs.txtMana = Host.Label("Mana", figures);
+            gs.txtStamina = Host.Label("Stamina", figures);
+        }
+        gs.txtAttack = Host.Label("Attack", figures);
+        gs.txtArmor = Host.Label("Armor", figures);
+        gs.txtAbility = Host.Label("Ability", figures);
+        gs.txtStr = Host.Label("Strength", figures);
+        gs.txtAgi = Host.Label("Agility", figures);
+        gs.txtInt = Host.Label("Intellect", figures);
+        gs.txtLuck = Host.Label("Luck", figures);
+        gs.txtPointsToAllocate = Host.Label("Points", figures);
+        gs.strButton = Host.Button("AddStrength", buttons, () => gs.addPoint("strength")).gameObject;
+        gs.agiButton = Host.Button("AddAgility", buttons, () => gs.addPoint("agility")).gameObject;
+        gs.intButton = Host.Button("AddIntellect", buttons, () => gs.addPoint("intellect")).gameObject;
+        gs.luckButton = Host.Button("AddLuck", buttons, () => gs.addPoint("luck")).gameObject;
+        gs.strImg = Host.Make("StrengthIcon", buttons, typeof(Image));
+        gs.agiImg = Host.Make("AgilityIcon", buttons, typeof(Image));
+        gs.intImg = Host.Make("IntellectIcon", buttons, typeof(Image));
+        gs.luckImg = Host.Make("LuckIcon", buttons, typeof(Image));
+        gs.resetButton = Host.Button("Reset", buttons, gs.resetAttributes).gameObject;
+        gs.applyButton = Host.Button("Apply", buttons, gs.applyAttribute).gameObject;
+        GameObject[] waiting = { gs.strButton, gs.agiButton, gs.intButton, gs.luckButton, gs.strImg, gs.agiImg, gs.intImg, gs.luckImg, gs.resetButton, gs.applyButton };
+        foreach (GameObject go in creating ? waiting : new[] { gs.resetButton, gs.applyButton }) go.SetActive(false);
     }
 
     static GameObject Hidden(GameObject go)

@@ -260,29 +260,7 @@ public static class PalaceScene
         statsUpdater.mainAttributeImage = Host.Add<Image>("ClassPicture", stats.transform);
         statsUpdater.attributeBackgroundImage = new[] { Host.Add<Image>("StrengthBack", stats.transform), Host.Add<Image>("AgilityBack", stats.transform), Host.Add<Image>("IntellectBack", stats.transform) };
         statsUpdater.sprite = new[] { new Sprite { name = "Warrior" }, new Sprite { name = "Rogue" }, new Sprite { name = "Mage" } };
-        Transform figures = Host.Make("Figures", stats.transform, typeof(Animator)).transform;
-        gs.txtLevel = Host.Label("Level", figures);
-        gs.txtClassName = Host.Label("Class", figures);
-        gs.txtAttack = Host.Label("Attack", figures);
-        gs.txtArmor = Host.Label("Armor", figures);
-        gs.txtAbility = Host.Label("Ability", figures);
-        gs.txtStr = Host.Label("Strength", figures);
-        gs.txtAgi = Host.Label("Agility", figures);
-        gs.txtInt = Host.Label("Intellect", figures);
-        gs.txtLuck = Host.Label("Luck", figures);
-        gs.txtPointsToAllocate = Host.Label("Points", figures);
-        gs.strButton = Host.Button("AddStrength", stats.transform, () => gs.addPoint("strength")).gameObject;
-        gs.agiButton = Host.Button("AddAgility", stats.transform, () => gs.addPoint("agility")).gameObject;
-        gs.intButton = Host.Button("AddIntellect", stats.transform, () => gs.addPoint("intellect")).gameObject;
-        gs.luckButton = Host.Button("AddLuck", stats.transform, () => gs.addPoint("luck")).gameObject;
-        gs.strImg = Host.Make("StrengthIcon", stats.transform, typeof(Image));
-        gs.agiImg = Host.Make("AgilityIcon", stats.transform, typeof(Image));
-        gs.intImg = Host.Make("IntellectIcon", stats.transform, typeof(Image));
-        gs.luckImg = Host.Make("LuckIcon", stats.transform, typeof(Image));
-        gs.resetButton = Host.Button("Reset", stats.transform, gs.resetAttributes).gameObject;
-        gs.applyButton = Host.Button("Apply", stats.transform, gs.applyAttribute).gameObject;
-        gs.resetButton.SetActive(false);
-        gs.applyButton.SetActive(false);
+        GladiatorsScene.Attributes(gs, Host.Make("Figures", stats.transform, typeof(Animator)).transform, stats.transform, false);
         Host.Button("Back", stats.transform, () => menus.ShowMenu(home));
 
         // The trophies: a slot each, the play statistics, a trophy's description.

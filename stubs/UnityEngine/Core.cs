@@ -103,12 +103,19 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
+            Component c = Attach(type);
+            Engine.Refresh(this);
+            return c;
+        }
+
+        // A new component on this object, known to the frame loop; its life cycle waits for the next Refresh.
+        internal Component Attach(Type type)
+        {
             Component c = (Component)Activator.CreateInstance(type, true);
             c.owner = this;
             components.Add(c);
             if (c is MonoBehaviour mb) Engine.behaviours.Add(mb);
             if (c is Animator a) Engine.animators.Add(a);
-            Engine.Refresh(this);
             return c;
         }
 
@@ -363,22 +370,13 @@ namespace UnityEngine
         // Instantiate: copies the object tree and its components, recording original -> copy.
         internal static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
         {
-            GameObject copy = new GameObject(source.name, source.transform.GetType()) { active = false, tag = source.tag };
+            GameObject copy = new GameObject(source.name, source.transform.GetType()) { active = source.active, tag = source.tag };
             map[source] = copy;
             map[source.transform] = copy.transform;
-            copy.active = source.active;
             Transform st = source.transform, ct = copy.transform;
             ct.localPosition = st.localPosition; ct.localScale = st.localScale; ct.localRotation = st.localRotation;
             foreach (Component c in source.components)
-            {
-                if (c is Transform) continue;
-                Component n = (Component)Activator.CreateInstance(c.GetType(), true);
-                n.owner = copy;
-                copy.components.Add(n);
-                map[c] = n;
-                if (n is MonoBehaviour mb) behaviours.Add(mb);
-                if (n is Animator a) animators.Add(a);
-            }
+                if (!(c is Transform)) map[c] = copy.Attach(c.GetType());
             foreach (Transform child in st.children)
             {
                 GameObject childCopy = CopyTree(child.gameObject, map);
