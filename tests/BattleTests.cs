@@ -9,17 +9,10 @@ public class BattleTests
 {
     // A new game: a gladiator of the class with its three points on the attribute, through the Palace into the first
     // fight of chapter I. Before the fight, prepare may act in the Palace (learn, buy, starve).
-    static GameStatus Arena(string cls = "Warrior", string points = "AddStrength", System.Action<GameStatus> prepare = null, int seed = 1)
+    static GameStatus Arena(string cls = "Warrior", string points = "AddStrength", System.Action<GameStatus> prepare = null)
     {
-        Game.StartNew(seed);
-        Game.Tap("Start");
-        Host.Run(1);
-        Game.Tap(cls, points, points, points, "Apply", "Begin");
-        Host.Run(1);
-        Game.Tap("Skip");
-        Host.Run(1);
-        Host.Tap("Close"); // the tutorial, on a first game
-        prepare?.Invoke(Game.Find<GameStatus>());
+        GameStatus palace = Game.EnterPalace(cls, points);
+        prepare?.Invoke(palace);
         Game.Tap("Arena", "Chapter1", "Opponent1");
         Host.Run(1);
         return Game.Find<GameStatus>();

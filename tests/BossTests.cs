@@ -7,22 +7,10 @@ using Xunit;
 public class BossTests
 {
     // A warrior made and brought to the Palace; the game left and taken up again with the progress the keys save.
-    static void Continue(params (string key, int value)[] progress)
+    static void Continue(params (string key, object value)[] progress)
     {
-        Game.StartNew();
-        Game.Tap("Start");
-        Host.Run(1);
-        Game.Tap("Warrior", "AddStrength", "AddStrength", "AddStrength", "Apply", "Begin");
-        Host.Run(1);
-        Game.Tap("Skip");
-        Host.Run(1);
-        Host.Tap("Close"); // the tutorial, on a first game
-        Host.Start();
-        foreach ((string key, int value) in progress) PlayerPrefs.SetInt(key, value);
-        Game.Tap("Start");
-        Host.Run(1);
-        Game.Tap("Continue");
-        Host.Run(1);
+        Game.EnterPalace();
+        Game.Resume(progress);
         Game.Tap("Skip");
         Host.Run(1);
     }

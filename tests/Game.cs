@@ -16,6 +16,32 @@ public static class Game
         Random.InitState(seed);
     }
 
+    // A new game: a gladiator of the class with three points on the attribute enters the Palace and closes the tutorial
+    // that a first game opens, unless the tutorial is wanted.
+    public static GameStatus EnterPalace(string cls = "Warrior", string points = "AddStrength", bool tutorial = false)
+    {
+        StartNew();
+        Tap("Start");
+        Host.Run(1);
+        Tap(cls, points, points, points, "Apply", "Begin");
+        Host.Run(1);
+        Tap("Skip");
+        Host.Run(1);
+        if (!tutorial) Tap("Close");
+        return Find<GameStatus>();
+    }
+
+    // A new start of the game under way (its save changed as play would change it), back into the Palace.
+    public static GameStatus Resume(params (string key, object value)[] save)
+    {
+        Host.Start();
+        foreach ((string key, object value) in save)
+            if (value is float f) PlayerPrefs.SetFloat(key, f); else PlayerPrefs.SetInt(key, (int)value);
+        Tap("Start", "Continue");
+        Host.Run(0.5f);
+        return Find<GameStatus>();
+    }
+
     public static void Tap(params string[] buttons)
     {
         foreach (string b in buttons) Assert.True(Host.Tap(b), "no button " + b + " to tap:\n" + Host.Screen());

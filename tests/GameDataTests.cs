@@ -24,18 +24,8 @@ public class GameDataTests
         return Game.Find<GameStatus>();
     }
 
-    // A new start of the game under way, its save holding these keys, back into the Palace.
-    static GameStatus Resume(params (string key, int value)[] save)
-    {
-        Host.Start();
-        foreach ((string key, int value) in save) PlayerPrefs.SetInt(key, value);
-        Game.Tap("Start", "Continue");
-        Host.Run(0.5f);
-        return Game.Find<GameStatus>();
-    }
-
     // Slot `slot` holding action `id`, learned into the same learned slot as the order-th learned (GameStatus.saveActions).
-    static (string, int)[] Learned(int slot, int id, int order) => new[] { ("savedActionisLearned" + slot, 1),
+    static (string, object)[] Learned(int slot, int id, int order) => new (string, object)[] { ("savedActionisLearned" + slot, 1),
         ("savedActionlearnedSlotId" + slot, slot), ("savedActionactionId" + slot, id), ("savedActionStatic" + slot, order) };
 
     static string[] Effects(GameStatus gs, string type)
@@ -47,8 +37,7 @@ public class GameDataTests
     [Fact]
     public void EveryItemLoadsAndTenPotionsAndSevenScrollsDrawTheirEffectsOnceForTheGame()
     {
-        Gladiators();
-        GameStatus gs = Palace();
+        GameStatus gs = Game.EnterPalace();
         ItemDatabase db = gs.inventory.GetComponent<ItemDatabase>();
         int[] ids = JsonDocument.Parse(File.ReadAllText(Application.dataPath + "/StreamingAssets/Items.json")).RootElement
             .EnumerateArray().Select(e => e.GetProperty("id").GetInt32()).ToArray();
@@ -60,7 +49,7 @@ public class GameDataTests
         Assert.Equal(new[] { 10, 7 }, new[] { potions.Distinct().Count(), scrolls.Distinct().Count() });
         Assert.Empty(ItemDatabase.potionEffectList.Concat(ItemDatabase.scrollEffectList));
         Assert.All(Enumerable.Range(0, 10), id => Assert.NotNull(db.FetchItemByID(id).getEffect()));
-        gs = Resume();
+        gs = Game.Resume();
         Assert.Equal(potions, Effects(gs, "potion"));
         Assert.Equal(scrolls, Effects(gs, "scroll"));
     }
@@ -68,9 +57,8 @@ public class GameDataTests
     [Fact]
     public void ThePalaceUnlearnsTheMostRecentlyLearnedBeyondFourPlusAbility()
     {
-        Gladiators();
-        Palace();
-        GameStatus gs = Resume(Learned(4, 25, 7).Concat(Learned(5, 26, 5)).Concat(Learned(6, 27, 6)).ToArray());
+        Game.EnterPalace();
+        GameStatus gs = Game.Resume(Learned(4, 25, 7).Concat(Learned(5, 26, 5)).Concat(Learned(6, 27, 6)).ToArray());
         int[] learned = gs.getSavedActionList().Where(a => a.isLearned).Select(a => a.slotID).ToArray();
         Assert.Equal(new[] { 0, 1, 2, 3, 5 }, learned);
         Assert.Equal(4 + gs.getAbility(), learned.Length);
@@ -79,8 +67,7 @@ public class GameDataTests
     [Fact]
     public void AHoodHidesTheHairAndAWeaponShowsItsSprite()
     {
-        Gladiators();
-        GameStatus gs = Palace();
+        GameStatus gs = Game.EnterPalace();
         Inventory inv = gs.inventory.GetComponent<Inventory>();
         inv.addItemToInventory(11, 1);
         inv.addItemToInventory(41, 1);
@@ -113,7 +100,7 @@ public class GameDataTests
         Assert.Equal(new[] { before[0] + worn.Sum(i => i.hp) + passives.Sum(s => s.hp), before[1] + worn.Sum(i => i.mp) + passives.Sum(s => s.mp),
             before[2] + worn.Sum(i => i.sp) + passives.Sum(s => s.sp) }, pools(enemy));
 
-        gs = Resume(Learned(4, 25, 5)); // toughness: +20 health
+        gs = Game.Resume(Learned(4, 25, 5)); // toughness: +20 health
         float health = gs.health;
         Game.Tap("Skip", "Arena", "Chapter1", "Opponent1");
         Host.Run(1);

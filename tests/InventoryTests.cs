@@ -6,38 +6,15 @@ using Xunit;
 
 public class InventoryTests
 {
-    // A new game: a gladiator of the class with three points on strength enters the Palace and closes the tutorial.
-    static GameStatus Palace(string cls = "Warrior")
-    {
-        Game.StartNew();
-        Game.Tap("Start");
-        Host.Run(1);
-        Game.Tap(cls, "AddStrength", "AddStrength", "AddStrength", "Apply", "Begin");
-        Host.Run(1);
-        Game.Tap("Skip");
-        Host.Run(1);
-        Host.Tap("Close");
-        return Game.Find<GameStatus>();
-    }
-
     // The game taken up again from the title, its bag as an earlier visit left it: slot, item id, quantity, level,
     // wear left, identified, first enchantment.
     static GameStatus Resume(params (int slot, int id, int qty, int level, float hp, bool known, int enchant)[] items)
     {
-        Host.Start();
-        foreach (var i in items)
-        {
-            PlayerPrefs.SetInt("itemID" + i.slot, i.id);
-            PlayerPrefs.SetInt("itemQty" + i.slot, i.qty);
-            PlayerPrefs.SetInt("itemLevel" + i.slot, i.level);
-            PlayerPrefs.SetFloat("itemHp" + i.slot, i.hp);
-            PlayerPrefs.SetInt("itemDiscovered" + i.slot, i.known ? 1 : 0);
-            PlayerPrefs.SetInt("itemEnchantment" + i.slot + "|0", i.enchant);
-        }
-        Game.Tap("Start", "Continue");
-        Host.Run(1);
+        GameStatus gs = Game.Resume(items.SelectMany(i => new (string, object)[] { ("itemID" + i.slot, i.id), ("itemQty" + i.slot, i.qty),
+            ("itemLevel" + i.slot, i.level), ("itemHp" + i.slot, i.hp), ("itemDiscovered" + i.slot, i.known ? 1 : 0),
+            ("itemEnchantment" + i.slot + "|0", i.enchant) }).ToArray());
         Game.Tap("Skip");
-        return Game.Find<GameStatus>();
+        return gs;
     }
 
     static (int, int, int, int, float, bool, int) Item(int slot, int id, int qty = 1, int level = 1, float hp = 100, bool known = true, int enchant = 0)
@@ -55,7 +32,7 @@ public class InventoryTests
     [Fact]
     public void CarryItems()
     {
-        Palace();
+        Game.EnterPalace();
         GameStatus gs = Resume(Item(0, 102, qty: 3), Item(1, 41, level: 3, hp: 50, enchant: 1), Item(2, 114), Item(3, 95, known: false));
         Game.Tap("Bag");
         ItemData bread = InSlot(gs, 0), sword = InSlot(gs, 1);
@@ -79,7 +56,7 @@ public class InventoryTests
     [Fact]
     public void EquipAndUnequip()
     {
-        Palace();
+        Game.EnterPalace();
         GameStatus gs = Resume(Item(0, 41), Item(1, 40), Item(2, 114), Item(3, 92), Item(4, 93));
         SpriteRenderer weapon = gs.characterBuilderPlayer.transform.GetChild(7).GetComponent<SpriteRenderer>();
         Assert.Null(weapon.sprite);
@@ -107,7 +84,7 @@ public class InventoryTests
         Assert.Equal("Short Sword", InSlot(gs, 24).name);
         Assert.True(Game.Shows("Inventory is full."));
 
-        Palace("Rogue");
+        Game.EnterPalace("Rogue");
         gs = Resume(Item(0, 70));
         Game.Tap("Bag", "Buckler", "Equip"); // a rogue has no shield slot
         Assert.Equal("Buckler", InSlot(gs, 0).name);
@@ -116,7 +93,7 @@ public class InventoryTests
     [Fact]
     public void UseItems()
     {
-        ItemDatabase db = Palace().inventory.GetComponent<ItemDatabase>();
+        ItemDatabase db = Game.EnterPalace().inventory.GetComponent<ItemDatabase>();
         Item heal = db.FetchItemByID(db.getEffectID("Heal")), strength = db.FetchItemByID(db.getEffectID("Strength"));
         GameStatus gs = Resume(Item(0, 102, qty: 2), Item(1, heal.ID), Item(2, strength.ID), Item(3, 109), Item(4, 132),
             Item(5, 41, hp: 40), Item(6, 141), Item(7, 103));
@@ -152,7 +129,7 @@ public class InventoryTests
     [Fact]
     public void Shops()
     {
-        GameStatus gs = Palace();
+        GameStatus gs = Game.EnterPalace();
         Game.Tap("Shop");
         ItemData[] goods = Goods(gs, "ShopScreen");
         Assert.Contains(goods, d => d.item.ID == 132);
@@ -214,7 +191,7 @@ public class InventoryTests
     [Fact]
     public void FightingWearsWeaponAndArmour()
     {
-        Palace();
+        Game.EnterPalace();
         Resume(Item(24, 41, hp: 3), Item(27, 122, hp: 50));
         float armour = 50;
         GameStatus gs = Fight(g => InSlot(g, 24) == null && (armour = InSlot(g, 27).getItemHp()) < 50);
@@ -228,7 +205,7 @@ public class InventoryTests
     [Fact]
     public void TakeTheLoot()
     {
-        Palace();
+        Game.EnterPalace();
         Resume(Enumerable.Range(0, 22).Select(i => Item(i, 103)).Append(Item(24, 41)).ToArray()); // one slot left
         GameStatus gs = Fight(g => Host.FindButton("Palace") != null);
         ItemData[] loot = gs.lootShop.GetComponentsInChildren<ItemData>();
@@ -244,7 +221,7 @@ public class InventoryTests
     [Fact]
     public void ScrollsAndToolsActOnTheItemThenChosenAndItStaysSo()
     {
-        ItemDatabase db = Palace().inventory.GetComponent<ItemDatabase>();
+        ItemDatabase db = Game.EnterPalace().inventory.GetComponent<ItemDatabase>();
         string[] scroll = new[] { "Enchant Weapon", "Identification", "Enchant Armor", "Discovery" }.Select(e => db.FetchItemByID(db.getEffectID(e)).name).ToArray();
         GameStatus gs = Resume(Item(0, db.getEffectID("Enchant Weapon")), Item(1, db.getEffectID("Identification")),
             Item(2, db.getEffectID("Enchant Armor")), Item(3, db.getEffectID("Discovery")), Item(4, 41), Item(5, 95, known: false), Item(6, 122), Item(7, 135));

@@ -8,29 +8,6 @@ using Xunit;
 
 public class PalaceTests
 {
-    // A new game: a warrior with three points on strength enters the Palace, begins the day and (but for the tutorial's
-    // own test) closes the tutorial. The last test's scene is left first: it saves as it goes.
-    static GameStatus EnterPalace(bool tutorial = false)
-    {
-        Host.Start();
-        Game.StartNew();
-        Game.Tap("Start", "Warrior", "AddStrength", "AddStrength", "AddStrength", "Apply", "Begin");
-        Host.Run(0.5f);
-        Game.Tap(tutorial ? new[] { "Skip" } : new[] { "Skip", "Close" });
-        return Game.Find<GameStatus>();
-    }
-
-    // A new start of the game under way (its save changed as play would change it), back into the Palace.
-    static GameStatus Resume(params (string key, object value)[] save)
-    {
-        Host.Start();
-        foreach ((string key, object value) in save)
-            if (value is float f) PlayerPrefs.SetFloat(key, f); else PlayerPrefs.SetInt(key, (int)value);
-        Game.Tap("Start", "Continue");
-        Host.Run(0.5f);
-        return Game.Find<GameStatus>();
-    }
-
     static string Errors(System.Action play)
     {
         StringWriter log = new StringWriter();
@@ -43,13 +20,13 @@ public class PalaceTests
     [Fact]
     public void EnteringShowsTheGladiatorTheChaptersAndTheRestfulReturnThenTheCameraVisitsEachPlace()
     {
-        GameStatus gs = EnterPalace();
+        GameStatus gs = Game.EnterPalace();
         Assert.True(Game.Shows("104/104"));
         SpriteRenderer body = gs.characterBuilderPlayer.transform.GetChild(0).GetComponent<SpriteRenderer>();
         Assert.Equal(gs.getPlayerSavedCharacter().getSprite(0), body.sprite);
         Assert.Equal(body.sprite, gs.getPlayer().characterPicture.transform.GetChild(0).GetComponent<Image>().sprite);
 
-        gs = Resume(("cHP", 20f), ("unlockedChap0", 2), ("unlockedChap1", 1), ("hunger", 60), ("isrecovering", 1), ("newLevel", 1));
+        gs = Game.Resume(("cHP", 20f), ("unlockedChap0", 2), ("unlockedChap1", 1), ("hunger", 60), ("isrecovering", 1), ("newLevel", 1));
         Assert.True(Game.Shows("20/104"));
         Game.Tap("Skip");
         Assert.True(Game.Shows("104/104"));
@@ -79,8 +56,8 @@ public class PalaceTests
     [Fact]
     public void AChapterListsItsOpponentsAndStartingAFightPassesADayAndLoadsTheArena()
     {
-        EnterPalace();
-        GameStatus gs = Resume(("enemyIsAlive0", 0), ("locked2", 0));
+        Game.EnterPalace();
+        GameStatus gs = Game.Resume(("enemyIsAlive0", 0), ("locked2", 0));
         Game.Tap("Skip", "Arena", "Chapter1");
         Assert.True(Game.Shows("Chapter I") && Game.Shows("Dead") && Game.Shows("- I -"));
         Assert.Equal(7, Host.Texts().Count(t => t == "?"));
@@ -100,7 +77,7 @@ public class PalaceTests
     [Fact]
     public void SleepingBringsTheNightThenACritterAttacksAndTheDayCountGrows()
     {
-        GameStatus gs = EnterPalace();
+        GameStatus gs = Game.EnterPalace();
         Game.Tap("Gladiator", "Sleep");
         Assert.True(Game.Shows("The night is dark with many terrors."));
         Assert.Equal("moon", gs.cameraController.sunSprite.sprite.name);
@@ -109,7 +86,7 @@ public class PalaceTests
         Assert.Equal("BattleScene", SceneManager.GetActiveScene().name);
         Assert.InRange(PlayerPrefs.GetInt("opId"), 30, 33);
         Assert.Equal(15, PlayerPrefs.GetInt("hunger"));
-        Resume();
+        Game.Resume();
         Game.Tap("Skip");
         Assert.True(Game.Shows("Day 2"));
     }
@@ -117,7 +94,7 @@ public class PalaceTests
     [Fact]
     public void TheStatusAndStatsPagesShowTheGladiatorAndTheGold()
     {
-        GameStatus gs = EnterPalace();
+        GameStatus gs = Game.EnterPalace();
         Game.Tap("Gladiator", "Status");
         StatusUpdater status = Game.Find<StatusUpdater>();
         Assert.Equal(new[] { "104/104", "23/23", "29/29" }, new[] { status.hpText.text, status.mpText.text, status.spText.text });
@@ -134,26 +111,26 @@ public class PalaceTests
     [Fact]
     public void PointsOfANewLevelAreSpentInThePalace()
     {
-        EnterPalace();
-        GameStatus gs = Resume(("pts", 2));
+        Game.EnterPalace();
+        GameStatus gs = Game.Resume(("pts", 2));
         Assert.True(Game.Shows("Points to spend!"));
         Game.Tap("Skip", "Gladiator", "Stats", "AddStrength", "AddLuck");
         Assert.Equal(new[] { 9, 2 }, new[] { gs.getStrength(), gs.getLuck() });
         Game.Tap("Apply");
         Assert.False(Game.Shows("Points to spend!"));
         Assert.DoesNotContain("AddStrength", Host.Buttons());
-        Assert.Equal(new[] { 9, 2, 0 }, new[] { Resume().getStrength(), Game.Find<GameStatus>().getLuck(), PlayerPrefs.GetInt("pts") });
+        Assert.Equal(new[] { 9, 2, 0 }, new[] { Game.Resume().getStrength(), Game.Find<GameStatus>().getLuck(), PlayerPrefs.GetInt("pts") });
     }
 
     [Fact]
     public void TrophiesShowUnlockedOrLockedANewOneOnceAndTheirDescriptions()
     {
-        EnterPalace();
-        Resume(("TrophyUnlocked-0", 1), ("TrophyJustUnlocked-0", 1));
+        Game.EnterPalace();
+        Game.Resume(("TrophyUnlocked-0", 1), ("TrophyJustUnlocked-0", 1));
         Assert.True(Game.Shows("First Blood"));
         Host.Run(3f);
         Assert.False(Game.Shows("First Blood"));
-        GameStatus gs = Resume();
+        GameStatus gs = Game.Resume();
         Assert.False(Game.Shows("First Blood"));
         Game.Tap("Skip", "Trophies");
         TrophyPanel panel = Game.Find<TrophyPanel>();
@@ -170,13 +147,13 @@ public class PalaceTests
     [Fact]
     public void OptionsSwitchAndTheirChoiceSurvivesANewStart()
     {
-        EnterPalace();
+        Game.EnterPalace();
         Game.Tap("Options");
         Assert.True(Game.Shows("Sound on") && Game.Shows("Music on") && Game.Shows("Ads on"));
         Game.Tap("Sound", "Music", "Ads");
         Assert.False(GameStatus.soundOn || GameStatus.musicOn || GameStatus.adsOn);
         Assert.False(Game.Shows("Sound on") || Game.Shows("Music on") || Game.Shows("Ads on"));
-        Resume();
+        Game.Resume();
         Game.Tap("Skip", "Options", "Music");
         Assert.Equal(new[] { false, true, false }, new[] { GameStatus.soundOn, GameStatus.musicOn, GameStatus.adsOn });
         Assert.True(Game.Shows("Music on") && !Game.Shows("Sound on"));
@@ -185,7 +162,7 @@ public class PalaceTests
     [Fact]
     public void TheTutorialAdvancesAndStartsOverAtTheEnd()
     {
-        EnterPalace(true);
+        Game.EnterPalace(tutorial: true);
         Assert.True(Game.Shows("Tap the Arena"));
         Game.Tap("NextTip", "NextTip", "NextTip");
         Assert.True(Game.Shows("Eat: hunger grows"));
@@ -199,17 +176,17 @@ public class PalaceTests
     [Fact]
     public void LeavingSavesThePalaceAndBothAReturnAndANewRunShowItUnchanged()
     {
-        GameStatus gs = EnterPalace();
+        GameStatus gs = Game.EnterPalace();
         Game.Tap("Gladiator", "Sleep");
         Host.Run(3f);
-        gs = Resume();
+        gs = Game.Resume();
         Game.Tap("Skip", "Shop");
         string shop = string.Join(",", Host.Buttons());
         string[] names = Enumerable.Range(0, 27).Select(i => gs.getSavedCharacter(i).characterName).ToArray();
         Game.Tap("Leave", "Options", "Exit");
         Host.Run(0.5f);
         Assert.Equal("Gladiators", SceneManager.GetActiveScene().name);
-        gs = Resume();
+        gs = Game.Resume();
         Assert.Equal(new object[] { 2, 15, 350, 1 }, new object[] { gs.getDayCount(), gs.getHunger(), gs.getGold(), gs.getChapters()[0] });
         Assert.Equal(names, Enumerable.Range(0, 27).Select(i => gs.getSavedCharacter(i).characterName));
         Game.Tap("Skip", "Shop");
@@ -228,7 +205,7 @@ public class PalaceTests
     [Fact]
     public void PurchasesAreDeclinedAndAdsAreAskedForButNeverReady()
     {
-        GameStatus gs = EnterPalace();
+        GameStatus gs = Game.EnterPalace();
         Game.Tap("Options", "Store");
         string log = Errors(() => Game.Tap("BuyConsumable", "BuyNonConsumable", "BuySubscription", "RestorePurchases"));
         Assert.Equal(3, log.Split("PaymentDeclined").Length - 1);
@@ -236,7 +213,7 @@ public class PalaceTests
         Assert.Equal(350, gs.getGold());
         Game.Tap("Back", "Back");
         Assert.DoesNotContain("Ad is", Errors(() => Game.Tap("Arena")));
-        Resume(("gamesPlayed", 4));
+        Game.Resume(("gamesPlayed", 4));
         Game.Tap("Skip");
         Assert.Contains("Ad is NOT ready", Errors(() => Game.Tap("Arena")));
         Game.Tap("Back", "Options", "Ads");
