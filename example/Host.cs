@@ -64,17 +64,23 @@ public static class Host
         foreach (Transform child in t) Walk(child, shown);
     }
 
-    // A button a player can tap: enabled, interactable, and its own graphic catches the touch.
-    static bool Tappable(GameObject go)
+    // The buttons a player can tap: enabled, interactable, their own graphic catches the touch, and drawn after the last
+    // overlay shown (a shown overlay catches every tap on what is drawn before it, as Unity's top-most raycast target).
+    static IEnumerable<GameObject> Tappable()
     {
-        Button b = go.GetComponent<Button>();
-        Graphic g = go.GetComponent<Graphic>();
-        return b != null && b.enabled && b.IsInteractable() && (g == null || g.raycastTarget);
+        List<GameObject> shown = Visible().ToList();
+        int top = shown.FindLastIndex(go => go.GetComponent<Overlay>() != null);
+        return shown.Skip(top + 1).Where(go =>
+        {
+            Button b = go.GetComponent<Button>();
+            Graphic g = go.GetComponent<Graphic>();
+            return b != null && b.enabled && b.IsInteractable() && (g == null || g.raycastTarget);
+        });
     }
 
     public static Button FindButton(string name)
     {
-        GameObject go = Visible().FirstOrDefault(v => v.name == name && Tappable(v));
+        GameObject go = Tappable().FirstOrDefault(v => v.name == name);
         return go == null ? null : go.GetComponent<Button>();
     }
 
@@ -110,7 +116,7 @@ public static class Host
 
     public static List<string> Texts() { return Shown().Select(t => t.text).ToList(); }
 
-    public static List<string> Buttons() { return Visible().Where(Tappable).Select(go => go.name).Distinct().ToList(); }
+    public static List<string> Buttons() { return Tappable().Select(go => go.name).Distinct().ToList(); }
 
     public static string Screen()
     {
@@ -157,3 +163,6 @@ public static class Host
         return b;
     }
 }
+
+// The host's mark for an overlay that covers the screen while it is shown (the arena's dim block and its menus).
+public class Overlay : MonoBehaviour { }

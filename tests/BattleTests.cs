@@ -40,6 +40,22 @@ public class BattleTests
         Turn(gs);
     }
 
+    // The fight is fought with Attack, and Rest when the stamina can't pay it, until the Victory menu shows.
+    static void Win(GameStatus gs)
+    {
+        for (int i = 0; i < 400 && Host.FindButton("Palace") == null; i++)
+        {
+            if (!gs.getPlayer().isTurn()) Host.Run(0.25f);
+            else if (gs.currentStamina >= 5) Game.Tap("Attack");
+            else
+            {
+                Assert.Null(Host.FindButton("Attack")); // greyed out: the stamina can't pay it
+                Assert.Equal(0.4f, gs.actionButtonPanel.Find("Attack/Icon").GetComponent<Image>().color.r, 3);
+                Game.Tap("Rest");
+            }
+        }
+    }
+
     [Fact]
     public void EnterTheArena()
     {
@@ -248,17 +264,7 @@ public class BattleTests
     {
         GameStatus gs = Arena();
         int gold = gs.getGold();
-        for (int i = 0; i < 400 && Host.FindButton("Palace") == null; i++)
-        {
-            if (!gs.getPlayer().isTurn()) Host.Run(0.25f);
-            else if (gs.currentStamina >= 5) Game.Tap("Attack");
-            else
-            {
-                Assert.Null(Host.FindButton("Attack")); // greyed out: the stamina can't pay it
-                Assert.Equal(0.4f, gs.actionButtonPanel.Find("Attack/Icon").GetComponent<Image>().color.r, 3);
-                Game.Tap("Rest");
-            }
-        }
+        Win(gs);
         Assert.True(Game.Shows("Defeated " + gs.getSavedCharacter(0).characterName));
         Assert.Equal(gold + 22, gs.getGold());
         Assert.Equal(2, gs.getLevel());
@@ -280,8 +286,12 @@ public class BattleTests
     [Fact]
     public void LosingShowsWhyAndStartsOver()
     {
-        GameStatus gs = Arena(prepare: g => g.setHunger(190));
+        Win(Arena());
+        Game.Tap("Palace");
         Host.Run(1);
+        Game.Find<GameStatus>().setHunger(190);
+        Game.Tap("Skip", "Arena", "Chapter1", "Opponent2");
+        Host.Run(2);
         Assert.NotNull(Host.FindButton("Restart"));
         Assert.True(Game.Shows("You died from hunger..."));
         Assert.True(GameStatus.isTrophyUnlocked("first_death"));
@@ -291,6 +301,15 @@ public class BattleTests
         Assert.NotNull(Host.FindButton("Warrior"));
         Assert.Equal(0, Game.Find<GameStatus>().getHunger());
         Assert.Equal(1, Game.Find<GameStatus>().getDayCount());
+
+        Game.Create(); // what the old game won stays in it: the new one has only its first opponent open and alive
+        Game.Tap("Arena", "Chapter1");
+        Assert.Equal(8, Host.Texts().Count(t => t == "?"));
+        Assert.False(Game.Shows("Dead"));
+        Game.Resume();
+        Game.Tap("Skip", "Arena", "Chapter1");
+        Assert.Equal(8, Host.Texts().Count(t => t == "?"));
+        Assert.False(Game.Shows("Dead"));
     }
 
     [Fact]
@@ -314,9 +333,36 @@ public class BattleTests
         Assert.Contains("You fail to run away from battle.", gs.historyText.text.text);
         Assert.False(gs.getPlayer().turn);
         Turn(gs);
+        float health = gs.currentHealth, mana = gs.currentMana;
         Random.InitState(1);
         Game.Tap("RunAway");
         Assert.StartsWith("<color=\"#FFE945FF\">You run away.", gs.historyText.text.text);
+        Host.Run(1);
+        GameStatus palace = Game.Find<GameStatus>();
+        Assert.Equal("Palace", palace.scene);
+        Assert.True(palace.getEnemy(0).isAlive && !palace.getEnemy(0).getSavedCharacter().locked);
+        Assert.Equal((health, mana), (palace.currentHealth, palace.currentMana)); // the Palace refills only the stamina
+    }
+
+    [Fact]
+    public void AMovePlayingOrAMenuCoversTheButtons()
+    {
+        GameStatus gs = Arena();
+        Enemy enemy = gs.currentEnemy;
+        float hp = enemy.currentHP;
+        Random.InitState(1);
+        Game.Tap("Attack");
+        Assert.False(Host.Tap("Rest")); // the blow is playing: the dim block takes the tap
+        Host.Run(2);
+        Assert.True(enemy.currentHP < hp);
+        Assert.DoesNotContain("rest", gs.historyText.text.text);
         Assert.True(gs.getPlayer().isTurn());
+
+        enemy.currentHP = 1;
+        Random.InitState(1);
+        Game.Tap("Attack");
+        Host.Run(2);
+        Assert.NotNull(Host.FindButton("Palace"));
+        Assert.Null(Host.FindButton("Attack"));
     }
 }

@@ -23,12 +23,18 @@ public static class Game
         StartNew();
         Tap("Start");
         Host.Run(1);
+        Create(cls, points);
+        if (!tutorial) Tap("Close");
+        return Find<GameStatus>();
+    }
+
+    // On the Gladiators screen: a gladiator of the class with three points on the attribute begins and enters the Palace.
+    public static void Create(string cls = "Warrior", string points = "AddStrength")
+    {
         Tap(cls, points, points, points, "Apply", "Begin");
         Host.Run(1);
         Tap("Skip");
         Host.Run(1);
-        if (!tutorial) Tap("Close");
-        return Find<GameStatus>();
     }
 
     // A new start of the game under way (its save changed as play would change it), back into the Palace.

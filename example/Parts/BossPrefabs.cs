@@ -43,7 +43,7 @@ public static class BossPrefabs
     // "Proceed" closes it and lets the fight go on (GameStatus.unPauseDialog), or after the last boss finishes the game.
     public static BossScreen Screen(Transform canvas, GameStatus gameStatus)
     {
-        GameObject go = Host.Make("BossScreen", canvas, typeof(BossScreen), typeof(Menu));
+        GameObject go = Host.Make("BossScreen", canvas, typeof(BossScreen), typeof(Menu), typeof(Overlay));
         BossScreen screen = go.GetComponent<BossScreen>();
         screen.boss1 = Host.Make("Boss1", go.transform);
         screen.boss2 = Host.Make("Boss2", go.transform);

@@ -67,7 +67,7 @@ public static class BattleSceneBuilder
         names.gameStatus = gs;
         gs.actionButtonPanel = names.transform;
         gs.actionButtonPrefab = BattlePrefabs.ActionButton;
-        Host.Button("RunAway", actions.transform, () => gs.tryToEscape());
+        Host.Button("RunAway", actions.transform, gs.runAway);
         // PlayerController's pad, made through the constructor the script gives it: it refuses a move out of turn.
         PlayerController pad = new PlayerController(player.gameObject);
         Transform padPanel = Host.Make("Pad", canvas).transform;
@@ -75,13 +75,13 @@ public static class BattleSceneBuilder
         Host.Button("PadShout", padPanel, pad.shout);
         Host.Button("PadBlock", padPanel, pad.block);
         Host.Button("PadRest", padPanel, pad.sleep);
-        player.dimBlock = Host.Make("DimBlock", canvas);
+        player.dimBlock = Host.Make("DimBlock", canvas, typeof(Overlay));
         player.dimBlock.SetActive(false);
 
         InventoryParts.Build(canvas, gs);
         canvas.Find("Bag").SetParent(actions.transform, false); // the bag is one of the turn's moves: using an item ends the turn
 
-        Menu load = gs.LoadScreen = Host.Make("LoadScreen", canvas, typeof(Menu), typeof(LoadScreen)).GetComponent<Menu>();
+        Menu load = gs.LoadScreen = Host.Make("LoadScreen", canvas, typeof(Menu), typeof(LoadScreen), typeof(Overlay)).GetComponent<Menu>();
         LoadScreen loadScreen = load.GetComponent<LoadScreen>();
         loadScreen.gameStatus = gs;
         loadScreen.quoteText = Host.Label("Quote", load.transform);
@@ -100,6 +100,7 @@ public static class BattleSceneBuilder
         Host.Button("NewGame", menus.gameFinishedMenu.transform, loadScreen.resetGame).onClick.AddListener(() => menus.ShowMenu(load));
         BossPrefabs.Screen(canvas, gs);
         foreach (Menu m in new[] { menus.gameOverMenu, menus.winMenu, menus.gameFinishedMenu }) m.gameObject.SetActive(false);
+        foreach (string screen in new[] { "ItemDescription", "Warning" }) canvas.Find(screen).SetParent(canvas, false); // drawn over the menus: the loot's Take, the warning's OK
     }
 
     // A fighter: Player on a RectTransform tagged with its name; child 0 the figure ("Sprite", with the clips), child 1 the
@@ -139,7 +140,7 @@ public static class BattleSceneBuilder
 
     static Menu Menu(string name, Transform parent)
     {
-        return Host.Make(name, parent, typeof(Menu)).GetComponent<Menu>();
+        return Host.Make(name, parent, typeof(Menu), typeof(Overlay)).GetComponent<Menu>();
     }
 }
 

@@ -874,6 +874,13 @@ public class GameStatus : MonoBehaviour
 
         return success;
     }
+    public void runAway() //the arena's RunAway button: a success leaves the fight for the Palace through the load screen
+    {
+        if (tryToEscape())
+        {
+            Canvas.GetComponent<MenuManager>().ShowMenu(LoadScreen);
+        }
+    }
     public void createBoss(int currentOpponentIndex)
     {
         GameObject prefab = null;

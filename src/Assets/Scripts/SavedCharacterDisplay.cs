@@ -35,8 +35,10 @@ public class SavedCharacterDisplay
         resetItems();
     }
 
+    // a fresh opponent: locked and alive, with new looks
     public void generateRandomChar()
     {
+        locked = alive = true;
         bodyID = Random.Range(0, bodies.Length);
         beardID = Random.Range(0, beards.Length);
         hairID = Random.Range(0, hairs.Length);
