@@ -131,13 +131,13 @@ public class Particle {
         }
         float timeSquared = timePassed * timePassed;
         particleTransform.position = new Vector2(initialPosition.x + velocity.x * timePassed * (1 / Mathf.Pow(2, timeSquared)) - acceleration.x * timeSquared * 0.5f, initialPosition.y + timePassed * velocity.y - acceleration.y * timeSquared * 0.5f);
-        particleTransform.Rotate(0, 0, angularSpeed * timePassed);
+        particleTransform.Rotate(0, 0, angularSpeed * deltaTime);
         if (bounce)
         {
             if (particleTransform.position.y <= bottomPosition)
             {// bounce on the floor
-                timePassed = 0;
                 velocity = new Vector2(velocity.x * timePassed * (1 / Mathf.Pow(2, timeSquared)) - acceleration.x * timePassed, -(velocity.y - acceleration.y * timePassed) / 4);
+                timePassed = 0;
                 initialPosition.x = particleTransform.position.x;
                 initialPosition.y = bottomPosition + 0.001f;
                 particleTransform.position = new Vector2(initialPosition.x, initialPosition.y);

@@ -108,6 +108,7 @@ public class BattleTests
         GameStatus gs = Arena();
         Enemy enemy = gs.currentEnemy;
         float hp = enemy.currentHP;
+        gs.chanceToMiss = 5; // a short sword's: without a weapon the gladiator never misses
         Attack(gs, 62);
         Assert.Equal(hp, enemy.currentHP);
         Assert.Contains("You miss!", gs.historyText.text.text);
@@ -196,7 +197,7 @@ public class BattleTests
     [Fact]
     public void TheOpponentTakesItsTurnAndHandsItBack()
     {
-        GameStatus gs = Arena();
+        GameStatus gs = Arena(prepare: g => PlayerPrefs.SetInt("enemyAction0#4", g.getActionId("cure"))); // it knows Cure
         Enemy enemy = gs.currentEnemy;
         string name = enemy.enemyName;
         Game.Tap("Rest");
@@ -209,6 +210,19 @@ public class BattleTests
         Turn(gs);
         string last = gs.historyText.text.text.Split('\n')[0];
         Assert.True(last.Contains("rests") || last.Contains("defensive stance"), last);
+
+        // Frozen, it cures itself.
+        gs.getOpp().setEffect("frostball", 2);
+        Assert.True(gs.getOpp().getIsFrozen());
+        Game.Tap("Rest");
+        Turn(gs);
+        Assert.Contains(name + " casts <color=\"#FFF154FF\">Cure</color>", gs.historyText.text.text);
+        Assert.False(gs.getOpp().getIsFrozen());
+
+        // A shout costs the opponent its stamina once.
+        enemy.currentSP = enemy.SP;
+        gs.getOpp().shout();
+        Assert.Equal(enemy.SP - gs.getAction("shout").getStaminaCost(), enemy.currentSP);
     }
 
     [Fact]
@@ -243,6 +257,31 @@ public class BattleTests
         Assert.True(Game.Shows("Zzz"));
         Turn(gs);
         Assert.True(gs.currentHealth >= health);
+    }
+
+    [Fact]
+    public void AnEffectsParticlesFallBounceOffTheFloorAndDriftOn()
+    {
+        Arena();
+        // A splash whose one particle drifts right as it falls.
+        SplashEffect splash = Host.Make("Splash", null, typeof(SplashEffect)).GetComponent<SplashEffect>();
+        splash.particleObject = Host.Make("Particle", null, typeof(SpriteRenderer));
+        splash.maxParticles = 1;
+        splash.timeToLive = 1;
+        splash.velocity = new Vector2(1, 0);
+        splash.acceleration = new Vector2(0, 40);
+        splash.multiDirectionalX = splash.multiDirectionalY = false;
+        splash.gameObject.SetActive(true);
+        Transform particle = splash.transform.GetChild(0);
+        float y = 0;
+        while (!particle.gameObject.activeSelf || particle.position.y < y) // it falls until it meets the floor
+        {
+            y = particle.position.y;
+            Host.Run(Host.Frame);
+        }
+        float x = particle.position.x;
+        Host.Run(5 * Host.Frame);
+        Assert.True(particle.position.x > x, particle.position.x + " after the bounce at " + x);
     }
 
     [Fact]

@@ -119,6 +119,10 @@ public class InventoryTests
         Game.Tap("CloseBag", "Trainer", "Train");
         Assert.True(gs.getExpRatio() > 0);
         Assert.Null(InSlot(gs, 6));
+        gs = Resume(Item(28, 141)); // worn in a ring slot, it trains too
+        Game.Tap("Trainer", "Train");
+        Assert.True(gs.getExpRatio() > 0);
+        Assert.Null(InSlot(gs, 28));
     }
 
     static ItemData[] Goods(GameStatus gs, string screen)

@@ -43,6 +43,10 @@ public class ImageLoader : MonoBehaviour
                     images[i].sprite = effectImages[i].sprite;
                     images[i].gameObject.SetActive(true);
                 }
+                else
+                {
+                    images[i].gameObject.SetActive(false);
+                }
             }
         }
         nameText.text = enemy.enemyName;

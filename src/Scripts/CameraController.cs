@@ -320,7 +320,7 @@ public class CameraController : MonoBehaviour {
 				this.moving = true;
 				this.zoom = true;
 				this.zoomSize = 1f;
-				if(speed==.05)
+				if(speed==.05f)
 					playSound("miss",.1f, currentPosition);
 			}break;
 			case "intro":{

@@ -68,7 +68,7 @@ public class EnemyEffectsPanel : MonoBehaviour {
     {
         for (int i = 0; i < imageCount; i++)
         {
-            if (enemyActions[i] != -1)
+            if (actionImages[i].enabled)
             {
                 actionImages[i].enabled = true;
                 actionImages[i].gameObject.SetActive(true);

@@ -14,6 +14,7 @@ public class EnemySlotPanel : MonoBehaviour
     public Sprite[] critterSprites;
 
     int[] possibleSlots = new int[27];
+    bool crittersLoaded;
 
     public void generateEnemyList(int chapter)
 	{
@@ -142,11 +143,14 @@ public class EnemySlotPanel : MonoBehaviour
 			}
 			PlayerPrefs.SetInt("CrittersGenerated", 1);
 		}
+		crittersLoaded = true;
 	}
 
 	void OnDestroy()
 	{
-		//save information
+		//save information, once the critters were loaded or generated
+		if (!crittersLoaded)
+			return;
 		for(int i = 0; i < possibleSlots.Length; i++)
 		{
 			PlayerPrefs.SetInt("critterNumber" + i, possibleSlots[i]);

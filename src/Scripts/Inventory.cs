@@ -361,11 +361,11 @@ public class Inventory : MonoBehaviour
 			playSound ("error_sound");
 			return;
 		}
-		gameStatus.updateStamina (-5);
 		if (gameStatus.getIsFrozen ()) {
 			playSound ("error_sound");
 			return;
 		}
+		gameStatus.updateStamina (-5);
 
 		closeDescription ();
 		GameObject newMissile = ObjectPooler.instantiate ("throwablePrefab");
@@ -658,7 +658,7 @@ public class Inventory : MonoBehaviour
 
 	public bool hasItem(int id){
 		for (int i = 0; i < savedItemList.Length; i++) {
-			if (savedItemList[i].ID == 141) {
+			if (savedItemList[i].ID == id) {
 				return true;
 			}
 		}
@@ -670,7 +670,8 @@ public class Inventory : MonoBehaviour
 		for (int i = 0; i < savedItemList.Length; i++) {
 			if (savedItemList[i].ID == 141) {
 				hasTrainingWeapon = true;
-				pickUpItem (inventorySlots [savedItemList [i].currentSlotID].GetChild (0).GetComponent<ItemData> ());
+				Transform slot = inventorySlots [savedItemList [i].currentSlotID];
+				pickUpItem (slot.GetChild (slot.childCount - 1).GetComponent<ItemData> ());
 				break;
 			}
 		}
@@ -876,7 +877,7 @@ public class Inventory : MonoBehaviour
 				Transform slot = inventorySlots [i];
 				Item item = database.FetchItemByID (itemID);
 				if (item == null) {
-					return;
+					continue;
 				}
 				GameObject newItemAdded = Instantiate (inventoryItem);
 

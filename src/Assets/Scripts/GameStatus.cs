@@ -1939,7 +1939,8 @@ public class GameStatus : MonoBehaviour
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer) //If Platform is iPhone, it will look for your database inside "Raw" folder. 
         {
-            path = Application.dataPath + "/Raw/";
+            path = Application.dataPath + "/Raw/names.txt";
+            text = File.ReadAllText(path);
         }
         else//This will look for your database inside "StreamingAssets" folder(General PC).
         {
@@ -2267,7 +2268,7 @@ public class GameStatus : MonoBehaviour
         int size = actionList.Count;
         int randomed = UnityEngine.Random.Range(0, 10000) % size;
         int count = 0;
-        while (actionList[randomed].type != type)
+        while (actionList[randomed].type != type || arrayContainsValue(array, randomed))
         {
             do
             {
@@ -2321,7 +2322,10 @@ public class GameStatus : MonoBehaviour
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer) //If Platform is iPhone, it will look for your database inside "Raw" folder. 
         {
-            filePath = Application.dataPath + "/Raw/";
+            filePath = Application.dataPath + "/Raw/Actions.json";
+            filePath2 = Application.dataPath + "/Raw/Trophies.json";
+            actionData = JsonMapper.ToObject(File.ReadAllText(filePath));
+            trophyData = JsonMapper.ToObject(File.ReadAllText(filePath2));
         }
         else//This will look for your database inside "StreamingAssets" folder(General PC).
         {
@@ -2429,8 +2433,7 @@ public class GameStatus : MonoBehaviour
                     break;
                 }
 
-                int type2 = UnityEngine.Random.Range(0, 3);
-                if (!isActionOfType(genRand, type2))
+                if (!isActionOfType(genRand, type))
                     continue;
                 if (isActionInArray(genRand, randomActionList))
                     continue;

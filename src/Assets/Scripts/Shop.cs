@@ -207,7 +207,7 @@ public class Shop : MonoBehaviour
 
 	//Loot Generation
 	bool generateWarriorWeapon(int level, int percent){
-		if(Random.Range(0, 100) > percent){return false;}
+		if(Random.Range(0, 100) >= percent){return false;}
 		if(level > 19){
 				switch(getRandom(3)){
 					case 0:
@@ -239,7 +239,7 @@ public class Shop : MonoBehaviour
 	}
 
 	bool generateRing(int level, int percent){
-		if(Random.Range(0, 100) > percent){return false;}
+		if(Random.Range(0, 100) >= percent){return false;}
 
 		if(level > 19){
 			addItemToInventory(getValueFromArray(new int[]{91, 96, 97, 98}), 1);
@@ -252,13 +252,13 @@ public class Shop : MonoBehaviour
 	}
 
 	bool generateRepair(int percent){
-		if(Random.Range(0, 100) > percent){return false;}
+		if(Random.Range(0, 100) >= percent){return false;}
 		addItemToInventory(getValueFromArray(new int[]{132, 135, 132, 135, 141}), 1);
 		return true;
 	}
 
 	bool generatePrecious(int level, int percent){
-		if(Random.Range(0, 100) > percent){return false;}
+		if(Random.Range(0, 100) >= percent){return false;}
 		if(level > 19){
 			addItemToInventory(getValueFromArray(new int[]{133, 133, 134, 134, 136}), 1);
 		}else if(level > 9){
@@ -270,7 +270,7 @@ public class Shop : MonoBehaviour
 	}
 
 	bool generateShield(int level, int percent){
-		if(Random.Range(0, 100) > percent){return false;}
+		if(Random.Range(0, 100) >= percent){return false;}
 		if(level > 19){
 			addItemToInventory(getValueFromArray(new int[]{72, 72, 72, 73, 73, 74, 75}), 1);
 		}else if(level > 9){
@@ -282,7 +282,7 @@ public class Shop : MonoBehaviour
 	}
 
 	bool generateRogueWeapon(int level, int percent){
-		if(Random.Range(0, 100) > percent){return false;}
+		if(Random.Range(0, 100) >= percent){return false;}
 		if(level > 19){
 				addItemToInventory(44 + Random.Range(0,3), 1);	//daggers
 			}else if(level > 9){
@@ -294,7 +294,7 @@ public class Shop : MonoBehaviour
 	}
 
 	bool generateMageWeapon(int level, int percent){
-		if(Random.Range(0, 100) > percent){return false;}
+		if(Random.Range(0, 100) >= percent){return false;}
 		if(level > 19){
 			addItemToInventory(63 + Random.Range(0,2), 1);
 		}else if(level > 9){
@@ -305,7 +305,7 @@ public class Shop : MonoBehaviour
 		return true;
 	}
 	bool generateFood(int percent){
-		if(Random.Range(0, 100) > percent){return false;}
+		if(Random.Range(0, 100) >= percent){return false;}
 		percent = Random.Range(0, 100);
 		if(percent < 20){
 			addItemToInventory(100, 1);
@@ -317,13 +317,13 @@ public class Shop : MonoBehaviour
 		return true;
 	}
 	bool generateBook(int percent){
-		if(Random.Range(0, 100) > percent){return false;}
+		if(Random.Range(0, 100) >= percent){return false;}
 		addItemToInventory(109);
 		return true;
 	}
 
 	bool generateThrowable(int level, int percent){
-		if(Random.Range(0, 100) > percent){return false;}
+		if(Random.Range(0, 100) >= percent){return false;}
 		if(level > 19){
 				switch(Random.Range(0,2)){
 					case 0:
@@ -365,7 +365,7 @@ public class Shop : MonoBehaviour
 	}
 
 	bool generateArmor(int level, string enemyClass, int percent){
-		if(Random.Range(0, 100) > percent){ return false;}
+		if(Random.Range(0, 100) >= percent){ return false;}
 		switch(enemyClass){
 			case "Warrior":
 				if(level > 19){
@@ -471,15 +471,16 @@ public class Shop : MonoBehaviour
 	}
 
 	bool generateHelmet(int level, string enemyClass, int percent){
-		if(Random.Range(0, 100) > percent){ return false;}
+		if(Random.Range(0, 100) >= percent){ return false;}
 		switch(enemyClass){
 			case "Warrior":
 				if(level > 19){
-					switch(Random.Range(0,7)){
+					switch(Random.Range(0,5)){
 						case 0:
 						case 1:
 							addItemToInventory(26, 1);	//horned helm
 							break;
+						case 2:
 						case 3:
 							addItemToInventory(28, 1);	//spiked
 							break;
@@ -519,7 +520,7 @@ public class Shop : MonoBehaviour
 				break;
 			case "Rogue":
 				if(level > 19){
-					switch(Random.Range(0,5)){
+					switch(Random.Range(0,4)){
 						case 0:
 						case 1:
 							addItemToInventory(10, 1);	//thieves mask
@@ -575,7 +576,7 @@ public class Shop : MonoBehaviour
 	}
 
 	bool generatePotion(int level, int percent){
-		if(Random.Range(0, 100) > percent){return false;}
+		if(Random.Range(0, 100) >= percent){return false;}
 		var count = 0;
 		string effectName = null;
 		while(true){
@@ -609,7 +610,7 @@ public class Shop : MonoBehaviour
 	}
 
 	bool generateScroll(int level, int percent){
-		if(Random.Range(0, 100) > percent){return false;}
+		if(Random.Range(0, 100) >= percent){return false;}
 		var count = 0;
 		string effectName = null;
 		while(true){
@@ -948,6 +949,8 @@ public class Shop : MonoBehaviour
 							}
 						}
 						break;
+					default:	//no class loot (the last boss)
+						return;
 					}
 				}
 			break;
@@ -1173,7 +1176,7 @@ public class Shop : MonoBehaviour
 				Item tempItem = database.FetchItemByID(currentId);
 				if (tempItem == null) {
 					Debug.Log ("Item with id: " + currentId + " could NOT be fetched...");
-					return;
+					continue;
 				}
 				GameObject newItemObj = Instantiate (inventoryItem);
 				Transform tempTransform = newItemObj.transform;

@@ -156,6 +156,7 @@ public 	AvailableAction(int actionID, int ID,Action action, Enemy currentEnemy, 
 				if (opponent.getIsFrozen()) 
 				{
 					priority = 9000;
+					activate = true;
 				}break;
 			case 6:
 				if(!opponent.hasEffect(action.getName()))

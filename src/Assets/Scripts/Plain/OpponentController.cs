@@ -227,8 +227,7 @@ public class OpponentController : MonoBehaviour
 					else
 						chance = new int[]{0};
 					int choice = getRandomValueFromArray(chance);
-					int decision = UnityEngine.Random.Range (0,2);
-					switch(decision)
+					switch(choice)
 					{
 					case 0:
 						opponent.opponentDoAction(new Player.actionInQueue(opponent.bossUlt));

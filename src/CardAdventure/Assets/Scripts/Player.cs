@@ -846,8 +846,8 @@ public class Player : MonoBehaviour {
 				}
 				else
 				{
-					tempInt2 = this.gameStatus.getIntellect();
-					amount = (int)currentAction.getDamage() + tempInt;
+					tempInt2 = this.gameStatus.currentEnemy.intellect;
+					amount = (int)currentAction.getDamage() + tempInt2;
 					tempMana = (int)this.gameStatus.currentMana;
 					if(tempMana < amount)
 					{
@@ -1104,7 +1104,7 @@ public class Player : MonoBehaviour {
 		}
 		else
 		{
-			if(!this.gameStatus.currentEnemy.updateStamina(-statCost))
+			if(!this.gameStatus.currentEnemy.checkForStamina(statCost))
 			{
 				this.createTextBubble("Need stamina!");
 				
@@ -1408,7 +1408,7 @@ public class Player : MonoBehaviour {
 		{
 			crit = this.gameStatus.currentEnemy.chanceToCrit;
 		}
-		if(UnityEngine.Random.Range(0,100) > crit)
+		if(UnityEngine.Random.Range(0,100) >= crit)
 		{
 			return false;
 		}
@@ -1426,7 +1426,7 @@ public class Player : MonoBehaviour {
 		{
 			bleed = this.gameStatus.currentEnemy.chanceToBleed;
 		}
-		if(UnityEngine.Random.Range(0, 100) > bleed)
+		if(UnityEngine.Random.Range(0, 100) >= bleed)
 		{
 			return false;
 		}
@@ -1444,7 +1444,7 @@ public class Player : MonoBehaviour {
 		{
 			stun = this.gameStatus.currentEnemy.chanceToStun;
 		}
-		if(UnityEngine.Random.Range(0, 100) > stun)
+		if(UnityEngine.Random.Range(0, 100) >= stun)
 		{
 			return false;
 		}
@@ -1512,7 +1512,7 @@ public class Player : MonoBehaviour {
 		{
 			miss = this.gameStatus.currentEnemy.chanceToMiss;
 		}
-		if(UnityEngine.Random.Range(0, 100) > miss)
+		if(UnityEngine.Random.Range(0, 100) >= miss)
 		{
 			return false;
 		}
@@ -1549,7 +1549,7 @@ public class Player : MonoBehaviour {
 		{
 			evadeChance = this.gameStatus.currentEnemy.chanceToEvade;
 		}
-		if(UnityEngine.Random.Range(0, 100) > evadeChance)
+		if(UnityEngine.Random.Range(0, 100) >= evadeChance)
 		{
 			return false;
 		}
@@ -1573,7 +1573,7 @@ public class Player : MonoBehaviour {
 
 	private bool getChance(int percent)
 	{
-		if(UnityEngine.Random.Range(0, 100) > percent)
+		if(UnityEngine.Random.Range(0, 100) >= percent)
 		{
 			return false;
 		}
@@ -1750,7 +1750,7 @@ public class Player : MonoBehaviour {
 		dust.transform.position = this.transform.position;
 		if(this.forward == -1)
 		{
-			dust.transform.Rotate(Vector3.up, 180);
+			dust.transform.rotation = Quaternion.Euler(0, 180, 0);
 		}
 
 		if(this.DUSTprefab.activeSelf)
@@ -1771,7 +1771,7 @@ public class Player : MonoBehaviour {
 		dust.transform.position = positionTransform.position;
 		if(this.forward == -1)
 		{
-			dust.transform.Rotate(Vector3.up, 180);
+			dust.transform.rotation = Quaternion.Euler(0, 180, 0);
 		}
 		
 		if(this.DUSTprefab.activeSelf)
@@ -2774,7 +2774,7 @@ public class Player : MonoBehaviour {
 
 	public float getHealth()
 	{
-		return ((float)currentHealth / (float)health);
+		return isPlayer ? gameStatus.currentHealth / gameStatus.health : gameStatus.currentEnemy.getHPRatio();
 	}
 
 
