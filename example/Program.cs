@@ -1,5 +1,6 @@
 // Starts the game as Unity's player would, then reads the player's taps from standard input, a line each.
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public static class Program
@@ -15,8 +16,9 @@ public static class Program
             if (line.Length == 0) continue;
             string[] words = line.Split(' ');
             bool done = true;
-            if (words[0] == "wait" && words.Length == 2) Host.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
-            else if (words[0] == "hold" && words.Length == 3) done = Host.Hold(words[1], float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture));
+            // a number of seconds that is no number leaves the line a button's name, which no button has
+            if (words[0] == "wait" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float wait)) Host.Run(wait);
+            else if (words[0] == "hold" && words.Length == 3 && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float hold)) done = Host.Hold(words[1], hold);
             else done = Host.Tap(line);
             Console.Write((done ? "" : "(no button " + line + " to tap)\n") + Host.Screen());
         }

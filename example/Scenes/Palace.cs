@@ -20,7 +20,7 @@ public static class PalaceScene
         slot.lockedText = Host.Label("Locked", enemySlot.transform);
         slot.effectPanel = Host.Add<EnemyEffectsPanel>("Abilities", enemySlot.transform);
         for (int i = 0; i < 5; i++) Host.Make("Ability", slot.effectPanel.transform, typeof(Image)).SetActive(false);
-        enemySlot.GetComponent<Button>().onClick.AddListener(slot.startBattle);
+        enemySlot.GetComponent<Button>().onClick.AddListener(slot.startBattle); // as set on the prefab in the editor: each copy starts its own fight
         deadSlot = Prefabs.Make("DeadSlot");
         Host.Label("Dead", deadSlot.transform, "Dead");
         critters = new GameObject[4];
