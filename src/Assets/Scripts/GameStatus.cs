@@ -24,7 +24,7 @@ public class GameStatus : MonoBehaviour
     private int experienceRequired;
     private int experience;
     private int level = 1;
-    private double EXPERIENCEREQUIRED = 0.2;
+    private double experienceFactor = 0.2;
     private Slider slider;
     private JsonData actionData;
     private int gold = 150; // start gold
@@ -378,29 +378,29 @@ public class GameStatus : MonoBehaviour
 
     private void initiateStats()
     {
-        int mod1 = 0, mod2 = 0, mod3 = 0;
+        int healthModifier = 0, manaModifier = 0, staminaModifier = 0;
         switch (playerClass)
         {
             case "Warrior":
-                mod1 = (int)perLevelHealth;
-                mod2 = (int)perLevelMana;
-                mod3 = (int)perLevelStamina;
+                healthModifier = (int)perLevelHealth;
+                manaModifier = (int)perLevelMana;
+                staminaModifier = (int)perLevelStamina;
                 break;
             case "Rogue":
-                mod1 = (int)perLevelHealth;
-                mod2 = (int)perLevelMana;
-                mod3 = (int)perLevelStamina;
+                healthModifier = (int)perLevelHealth;
+                manaModifier = (int)perLevelMana;
+                staminaModifier = (int)perLevelStamina;
                 break;
             case "Mage":
-                mod1 = (int)perLevelHealth;
-                mod2 = (int)perLevelMana;
-                mod3 = (int)perLevelStamina;
+                healthModifier = (int)perLevelHealth;
+                manaModifier = (int)perLevelMana;
+                staminaModifier = (int)perLevelStamina;
                 break;
         }
 
-        health = baseHealth + getStrength() * mod1 + mod1 * level + adderHealth;
-        mana = baseMana + getIntellect() * mod2 + adderMana;
-        stamina = baseStamina + getAgility() * mod3 + adderStamina;
+        health = baseHealth + getStrength() * healthModifier + healthModifier * level + adderHealth;
+        mana = baseMana + getIntellect() * manaModifier + adderMana;
+        stamina = baseStamina + getAgility() * staminaModifier + adderStamina;
         attack = baseAttack + getMainAttribute() * perLevelAttack + adderAttack;
         armor = baseArmor + getAgility() * perLevelArmor + adderArmor;
 
@@ -756,7 +756,7 @@ public class GameStatus : MonoBehaviour
                 readFile();
             }
 
-            bool isRestarted = checkGameRest();
+            bool isRestarted = checkGameRestart();
             if (isRestarted)
             {
                 if (characterBuilderPlayer != null)
@@ -883,7 +883,7 @@ public class GameStatus : MonoBehaviour
     }
     public void createBoss(int currentOpponentIndex)
     {
-        GameObject prefab = null;
+        GameObject bossObject = null;
         //Destroy boss placeholder and create boss object
         Destroy(this.Opponent.GetComponent<Transform>().GetChild(0).gameObject);
         int bossID = 0;
@@ -892,27 +892,27 @@ public class GameStatus : MonoBehaviour
         {
             //BOSSES ---------
             case 27:
-                prefab = Instantiate(bossPrefab1);
+                bossObject = Instantiate(bossPrefab1);
                 bossID = 0;
                 setBossMusic(true);
                 break;
             case 28:
-                prefab = Instantiate(bossPrefab2);
+                bossObject = Instantiate(bossPrefab2);
                 bossID = 1;
                 setBossMusic(true);
                 break;
             case 29:
-                prefab = Instantiate(bossPrefab3A);
+                bossObject = Instantiate(bossPrefab3A);
                 bossID = 2;
                 setBossMusic(true);
                 break;
             case 291:
-                prefab = Instantiate(bossPrefab3);
+                bossObject = Instantiate(bossPrefab3);
                 bossID = 3;
                 break;
             //------- CRITTERS -------
             case 30:
-                prefab = Instantiate(critterPrefab[0]);
+                bossObject = Instantiate(critterPrefab[0]);
                 bossID = 7;
                 cameraController.makeNight();
                 crowdAudioSource.enabled = false;
@@ -920,7 +920,7 @@ public class GameStatus : MonoBehaviour
                 setBossMusic(false);
                 break;
             case 31:
-                prefab = Instantiate(critterPrefab[2]);
+                bossObject = Instantiate(critterPrefab[2]);
                 bossID = 6;
                 cameraController.makeNight();
                 crowdAudioSource.enabled = false;
@@ -928,7 +928,7 @@ public class GameStatus : MonoBehaviour
                 setBossMusic(false);
                 break;
             case 32:
-                prefab = Instantiate(critterPrefab[1]);
+                bossObject = Instantiate(critterPrefab[1]);
                 bossID = 5;
                 cameraController.makeNight();
                 crowdAudioSource.enabled = false;
@@ -936,7 +936,7 @@ public class GameStatus : MonoBehaviour
                 setBossMusic(false);
                 break;
             case 33:
-                prefab = Instantiate(critterPrefab[3]);
+                bossObject = Instantiate(critterPrefab[3]);
                 bossID = 8;
                 cameraController.makeNight();
                 currentEnemy.refresh();
@@ -944,21 +944,21 @@ public class GameStatus : MonoBehaviour
                 break;
         }
 
-        Transform bosscreation = prefab.GetComponent<Transform>();
-        boss = bosscreation.GetComponent<Boss>();
+        Transform bossTransform = bossObject.GetComponent<Transform>();
+        boss = bossTransform.GetComponent<Boss>();
         boss.initiate();
         boss.player = opponent;
         opponent.setBoss(currentOpponentIndex);
         opponent.updatePicture(bossID);
 
-        Transform opponentCreation = this.Opponent.GetComponent<Transform>();
-        bosscreation.SetParent(opponentCreation);
-        bosscreation.localScale = opponentCreation.localScale;
+        Transform opponentTransform = this.Opponent.GetComponent<Transform>();
+        bossTransform.SetParent(opponentTransform);
+        bossTransform.localScale = opponentTransform.localScale;
 
-        bosscreation.position = opponentCreation.position;
-        bosscreation.SetAsFirstSibling();
+        bossTransform.position = opponentTransform.position;
+        bossTransform.SetAsFirstSibling();
 
-        bosscreation.parent.GetComponent<Player>().spriteTransform = bosscreation;
+        bossTransform.parent.GetComponent<Player>().spriteTransform = bossTransform;
     }
 
 
@@ -990,11 +990,11 @@ public class GameStatus : MonoBehaviour
                 break;
         }
 
-        Transform tempTransform = sceneBackground.GetComponent<Transform>().GetChild(0);
-        cameraController = tempTransform.GetComponent<CameraController>();
+        Transform cameraTransform = sceneBackground.GetComponent<Transform>().GetChild(0);
+        cameraController = cameraTransform.GetComponent<CameraController>();
         if (backgroundScroller == null)
         {
-            backgroundScroller = tempTransform.GetChild(0).GetComponent<scroll>();
+            backgroundScroller = cameraTransform.GetChild(0).GetComponent<scroll>();
         }
         cameraController.setPlayer(Player);
 
@@ -1061,17 +1061,16 @@ public class GameStatus : MonoBehaviour
     {
         for (int i = 0; i < savedActionList.Length; i++)
         {
-            SavedAction saveddActionu = savedActionList[i];
-            PlayerPrefs.SetInt("savedActionactionId" + i, saveddActionu.getActionID());
-            PlayerPrefs.SetInt("savedActionactionLevel" + i, saveddActionu.getLevel());
-            PlayerPrefs.SetInt("savedActionslotID" + i, saveddActionu.slotID);
-            PlayerPrefs.SetInt("savedActionlearnedSlotId" + i, saveddActionu.learnedSlotID);
-            PlayerPrefs.SetInt("savedActionisLearned" + i, saveddActionu.isLearned ? 1 : 0);
+            SavedAction savedAction = savedActionList[i];
+            PlayerPrefs.SetInt("savedActionactionId" + i, savedAction.getActionID());
+            PlayerPrefs.SetInt("savedActionactionLevel" + i, savedAction.getLevel());
+            PlayerPrefs.SetInt("savedActionslotID" + i, savedAction.slotID);
+            PlayerPrefs.SetInt("savedActionlearnedSlotId" + i, savedAction.learnedSlotID);
+            PlayerPrefs.SetInt("savedActionisLearned" + i, savedAction.isLearned ? 1 : 0);
         }
         for (int i = 0; i < SavedAction.learnedSlot.Length; i++)
         {
-            int saved = SavedAction.learnedSlot[i];
-            PlayerPrefs.SetInt("savedActionStatic" + i, saved);
+            PlayerPrefs.SetInt("savedActionStatic" + i, SavedAction.learnedSlot[i]);
         }
     }
 
@@ -1186,7 +1185,7 @@ public class GameStatus : MonoBehaviour
         restartGame = true;
     }
 
-    private bool checkGameRest()
+    private bool checkGameRestart()
     {
         if (restartGame)
         {
@@ -1651,10 +1650,10 @@ public class GameStatus : MonoBehaviour
     private void createPointAnimation(Transform parentTransform)
     {
         GameObject pointAnimation = Instantiate(Resources.Load("Misc/PointAddedAnimation")) as GameObject;
-        Transform pointAnimationTrasnform = pointAnimation.GetComponent<Transform>();
-        pointAnimationTrasnform.SetParent(parentTransform);
-        pointAnimationTrasnform.localScale = parentTransform.localScale;
-        pointAnimationTrasnform.position = parentTransform.position;
+        Transform pointAnimationTransform = pointAnimation.GetComponent<Transform>();
+        pointAnimationTransform.SetParent(parentTransform);
+        pointAnimationTransform.localScale = parentTransform.localScale;
+        pointAnimationTransform.position = parentTransform.position;
         parentTransform.parent.GetComponent<Animator>().SetTrigger("glow");
         Destroy(pointAnimation, 1f);
     }
@@ -1720,15 +1719,15 @@ public class GameStatus : MonoBehaviour
     }
     public float getExpRatio()
     {
-        float previousExpRequired = (float)(((level - 1) / EXPERIENCEREQUIRED) * ((level - 1) / EXPERIENCEREQUIRED));
-        float currentExpRequired = (float)(((level) / EXPERIENCEREQUIRED) * ((level) / EXPERIENCEREQUIRED));
+        float previousExpRequired = (float)(((level - 1) / experienceFactor) * ((level - 1) / experienceFactor));
+        float currentExpRequired = (float)(((level) / experienceFactor) * ((level) / experienceFactor));
         float ratio = (experience - previousExpRequired) / (currentExpRequired - previousExpRequired);
         return ratio;
     }
 
     public void addExperience(int value)
     {
-        experienceRequired = (int)(((level) / EXPERIENCEREQUIRED) * ((level) / EXPERIENCEREQUIRED));
+        experienceRequired = (int)(((level) / experienceFactor) * ((level) / experienceFactor));
         experience += value;
 
         while (experience >= experienceRequired)
@@ -1739,7 +1738,7 @@ public class GameStatus : MonoBehaviour
             levelUP(true);
             updateHealth(10);
             updateMana(10);
-            experienceRequired = (int)(((level) / EXPERIENCEREQUIRED) * ((level) / EXPERIENCEREQUIRED));
+            experienceRequired = (int)(((level) / experienceFactor) * ((level) / experienceFactor));
             player.createLevelUpEffect();
             if (scene == "Palace")
             {
@@ -1762,10 +1761,10 @@ public class GameStatus : MonoBehaviour
         return gold;
     }
 
-    public void AddGold(int s)
+    public void AddGold(int amount)
     {
-        Debug.Log("Adding Gold: " + s);
-        gold += s;
+        Debug.Log("Adding Gold: " + amount);
+        gold += amount;
         if (gold < 0)
             gold = 0;
         PlayerPrefs.SetInt("gold", gold);
@@ -1833,9 +1832,9 @@ public class GameStatus : MonoBehaviour
     {
         Debug.Log("Starting fight with enemy number: " + enemyId);
         currentOpponentIndex = enemyId;
-        LoadScreen loadScreent = LoadScreen.transform.GetComponent<LoadScreen>();
-        loadScreent.setScene("BattleScene");
-        loadScreent.loadScene();
+        LoadScreen loadScreen = LoadScreen.transform.GetComponent<LoadScreen>();
+        loadScreen.setScene("BattleScene");
+        loadScreen.loadScene();
 
         Canvas.GetComponent<MenuManager>().ShowMenu(LoadScreen);
         addDay();
@@ -2107,8 +2106,8 @@ public class GameStatus : MonoBehaviour
         Action sleep = actionList[getActionId("sleep")];
         int mp = (int)((mana / 10f + getIntellect() / 10f) * ratio); //mana gain
         int sp = (int)((10 + agility / 2f) * ratio);//stamina gain
-        int hlh = (int)(sleep.getDamage() * ratio);//health gain
-        updateHealth(hlh);
+        int healthGain = (int)(sleep.getDamage() * ratio);//health gain
+        updateHealth(healthGain);
         updateMana(mp);
         updateStamina(stamina * ratio);
     }
@@ -2145,17 +2144,17 @@ public class GameStatus : MonoBehaviour
             isAlive = true;
         }
 
-        float random = dmg, difference = 0;
+        float gained = dmg, difference = 0;
         if (currentHealth > health)
         {
             difference = currentHealth - health;
             currentHealth = health;
-            random -= difference;
+            gained -= difference;
         }
 
-        if (random > 0)
+        if (gained > 0)
         {
-            string str = "+" + ((int)random);
+            string str = "+" + ((int)gained);
             getPlayer().floatText(str, "lime", 1.4f);
         }
         updateBarHP(0);
@@ -2169,17 +2168,17 @@ public class GameStatus : MonoBehaviour
         }
         currentMana += manaCost;
 
-        float random = manaCost, difference = 0;
+        float gained = manaCost, difference = 0;
         if (currentMana > mana)
         {
             difference = currentMana - mana;
             currentMana = mana;
-            random -= difference;
+            gained -= difference;
         }
 
-        if (random > 0)
+        if (gained > 0)
         {
-            string str = "+" + ((int)random);
+            string str = "+" + ((int)gained);
             getPlayer().floatText(str, "#00A5FFFF", 1f);
         }
         updateBarMP(0);
@@ -2194,12 +2193,12 @@ public class GameStatus : MonoBehaviour
         }
         currentStamina += staminaCost;
 
-        float random = staminaCost, difference = 0;
+        float gained = staminaCost, difference = 0;
         if (currentStamina > stamina)
         {
             difference = currentStamina - stamina;
             currentStamina = stamina;
-            random -= difference;
+            gained -= difference;
         }
 
         updateBarSP(0);
@@ -2554,9 +2553,9 @@ public class GameStatus : MonoBehaviour
         cameraController.horizontalShake();
     }
 
-    public void transformBerserk(int isPlayer)
+    public void transformBerserk(int playerOrOpponent)
     {
-        if (isPlayer == 0)
+        if (playerOrOpponent == 0)
         {
             characterBuilderPlayer.transformBerserk();
         }
@@ -2568,9 +2567,9 @@ public class GameStatus : MonoBehaviour
         }
     }
 
-    public void transformStrengthen(int isPlayer)
+    public void transformStrengthen(int playerOrOpponent)
     {
-        if (isPlayer == 0)
+        if (playerOrOpponent == 0)
         {
             characterBuilderPlayer.transformStrengthen();
         }
@@ -2583,9 +2582,9 @@ public class GameStatus : MonoBehaviour
     }
 
 
-    public void revertFromBerserk(int isPlayer)
+    public void revertFromBerserk(int playerOrOpponent)
     {
-        if (isPlayer == 0)
+        if (playerOrOpponent == 0)
         {
             characterBuilderPlayer.revertFromBerserk();
         }
@@ -2598,9 +2597,9 @@ public class GameStatus : MonoBehaviour
         }
     }
 
-    public void revertFromStrengthen(int isPlayer)
+    public void revertFromStrengthen(int playerOrOpponent)
     {
-        if (isPlayer == 0)
+        if (playerOrOpponent == 0)
         {
             characterBuilderPlayer.revertFromStrenghten();
         }
@@ -2612,7 +2611,7 @@ public class GameStatus : MonoBehaviour
         }
     }
 
-    public void revert(int isPlayer)
+    public void revert(int playerOrOpponent)
     {
     }
 
@@ -2695,7 +2694,7 @@ public class GameStatus : MonoBehaviour
 
     private void generateActionButtons()
     {
-        SavedAction[] actionButtonList = new SavedAction[9];
+        SavedAction[] actionButtonList = new SavedAction[SavedAction.learnedSlot.Length];
         for (int i = 0; i < savedActionList.Length; i++)
         {
             if (savedActionList[i].isLearned)
@@ -3090,8 +3089,7 @@ public class GameStatus : MonoBehaviour
         int a = Convert.ToInt32(string.Empty + (colorStr[6]) + colorStr[7], 16);
 
 
-        Color tempColor = new Color(r / 255f, g / 255f, b / 255f, a / 255f);
-        return tempColor;
+        return new Color(r / 255f, g / 255f, b / 255f, a / 255f);
     }
 
     private string getColorString(Color color)
