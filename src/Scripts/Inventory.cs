@@ -22,8 +22,8 @@ public class Inventory : MonoBehaviour
 
 	private SavedItem [] savedItemList = new SavedItem[30];
 	private Transform[] inventorySlots = new Transform[30];
-	private Transform[] equipedImage = new Transform[6];
-    private Transform[] glowImage = new Transform[6];
+	private Transform[] equipedImage = new Transform[equipmentSlotCount];
+    private Transform[] glowImage = new Transform[equipmentSlotCount];
     private const int inventorySlotCount = 24;
 	private const int equipmentSlotCount = 6;
 	public Player player;
@@ -59,11 +59,10 @@ public class Inventory : MonoBehaviour
 
 	public void updateEquipedList(){
 		
-		itemEquipedList = new ItemData[6];
+		itemEquipedList = new ItemData[equipmentSlotCount];
 
-		int index = inventorySlotCount;
 		int equipmentListIndex = 0;
-		for (int i = index; i < savedItemList.Length; i++) {
+		for (int i = inventorySlotCount; i < savedItemList.Length; i++) {
 			
 
 			if (inventorySlots [i].childCount == 3) {
@@ -795,7 +794,6 @@ public class Inventory : MonoBehaviour
 
 	public void saveInventory(){
 		for (int i = 0; i < savedItemList.Length; i++) {
-			int itemID = savedItemList [i].ID;
 				PlayerPrefs.SetInt ("itemID" + i,savedItemList [i].ID );
 				PlayerPrefs.SetInt ("itemQty" + i, savedItemList [i].qty);
 				PlayerPrefs.SetInt ("itemLevel" + i, savedItemList [i].level);
@@ -973,8 +971,7 @@ public class Inventory : MonoBehaviour
 	}
 
 	public int getItemSpriteID(int id){
-		Item itemToAdd = database.FetchItemByID (id);
-		return itemToAdd.spriteID;
+		return database.FetchItemByID (id).spriteID;
 	}
 
 	public void updateItemBattleHistory(){
@@ -989,9 +986,8 @@ public class Inventory : MonoBehaviour
 	void updateEquipment(){
 		int[] equipmentList = new int[equipmentSlotCount];
 		bool hidesHair = false;
-		int equipmentCount = inventorySlotCount;
 		int equipmentListIndex = 0;
-		for (int i = equipmentCount; i < equipmentCount + equipmentSlotCount; i++) {
+		for (int i = inventorySlotCount; i < inventorySlotCount + equipmentSlotCount; i++) {
 
 			if (savedItemList [i].ID != -1) {
 				Item itemEquipped = database.FetchItemByID (savedItemList [i].ID); //Slot without objects are negative
@@ -1043,10 +1039,10 @@ public class Inventory : MonoBehaviour
 		for (int i = 0; i < inventorySlots.Length; i++) {
 			if (i != 23) {
 				if (inventorySlots [i].childCount == 1) {
-					Transform itemSlot = inventorySlots [i].GetChild (0);
-					ItemData itemData = itemSlot.GetComponent<ItemData> ();
+					Transform currentItem = inventorySlots [i].GetChild (0);
+					ItemData itemData = currentItem.GetComponent<ItemData> ();
 					if (!itemData.getEnchantableWeapon() && !itemData.getEnchantableArmor()) {
-						Image img = itemSlot.GetComponent<Image> ();
+						Image img = currentItem.GetComponent<Image> ();
 						img.raycastTarget = false;
 						img.color = new Color (1, 1, 1, 0.25f);	
 					}
@@ -1058,10 +1054,10 @@ public class Inventory : MonoBehaviour
 		for (int i = 0; i < inventorySlots.Length; i++) {
 			if (i != 23) {
 				if (inventorySlots [i].childCount == 1) {
-					Transform itemSlot = inventorySlots [i].GetChild (0);
-					ItemData itemData = itemSlot.GetComponent<ItemData> ();
+					Transform currentItem = inventorySlots [i].GetChild (0);
+					ItemData itemData = currentItem.GetComponent<ItemData> ();
 					if (itemData.getIsDiscovered()) {
-						Image img = itemSlot.GetComponent<Image> ();
+						Image img = currentItem.GetComponent<Image> ();
 						img.raycastTarget = false;
 						img.color = new Color (1, 1, 1, 0.25f);	
 					}

@@ -14,7 +14,7 @@ public class ItemData: MonoBehaviour {
     private string effect;
     private int location;
     private string glowColor;
-    private float itemHP = 100f;
+    private float itemHP = maxHP;
     private bool enchanted;
     private bool cursed;
     //enchantings
@@ -40,8 +40,6 @@ public class ItemData: MonoBehaviour {
     private bool penality;
     private int battleCount;
     private int levelBonus;
-    private static Dictionary<string, int> aa;
-    private static Dictionary<string, int> ac;
 
     public void setQuantity(int qty){
         quantity = qty;
@@ -185,7 +183,7 @@ public class ItemData: MonoBehaviour {
     }
     public void repair(){
         setDiscovered(true);
-        updateHp(100f);
+        updateHp(maxHP);
     }
     public void upgrade(){
         this.level ++;
@@ -201,13 +199,13 @@ public class ItemData: MonoBehaviour {
     public bool getIsDiscovered(){
         return isDiscovered;
     }
-    public void setDiscovered(bool var){
-        isDiscovered = var;
+    public void setDiscovered(bool discovered){
+        isDiscovered = discovered;
         if(isDiscovered){
             if(type == "potion" || type == "scroll"){
                 item.discover();
             }
-            savedItem.isDiscovered = var;
+            savedItem.isDiscovered = discovered;
             updateText();
         }
     }

@@ -108,14 +108,14 @@ public class ItemStats{
     }
 
     private void checkEnchantment(){
-        bool canEnchant = false;
+        bool hasEnchantment = false;
         for(int i=0; i < enchantment.Length; i++){
             if(enchantment[i] == 1){
-                canEnchant = true;
+                hasEnchantment = true;
                 break;
             }
         }
-        if(!canEnchant){
+        if(!hasEnchantment){
             enchantment = null;
         }
     }

@@ -48,16 +48,16 @@ public class SavedItem {
     public static SavedItem[] sort(SavedItem[] someArray){
         int length = someArray.Length;
         SavedItem[] newArray = new SavedItem[length];
-        int start2 = 0;
-        int start = 1;
+        int nextFilledIndex = 0;
+        int nextEmptyFromEnd = 1;
         for(int i=0; i < length; i++){
             SavedItem si = someArray[i];
             if(si.ID == -1){
-                newArray[length - start] = si;
-                start ++;
+                newArray[length - nextEmptyFromEnd] = si;
+                nextEmptyFromEnd ++;
             }else{
-                newArray[start2] = si;
-                start2++;
+                newArray[nextFilledIndex] = si;
+                nextFilledIndex++;
             }
         }
         return newArray;
