@@ -58,8 +58,8 @@ public class LoadScreen : MonoBehaviour {
     // Update is called once per frame
     void Update () {
         if (isStarted) {
-            float timeFinished = Time.time - timeStarted;
-            if (timeFinished >= timeToWait) { //This loadScreen should only last a quarter of a second
+            float timeElapsed = Time.time - timeStarted;
+            if (timeElapsed >= timeToWait) { //This loadScreen should only last a quarter of a second
                 isStarted = false;
                 gameStatus.LoadScene(sceneToLoad, loadingSlider); //send call to game status to load a screen and update its status
             }

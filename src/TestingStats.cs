@@ -40,7 +40,7 @@ public class TestingStats : MonoBehaviour {
             sp = (int)gameStatus.currentEnemy.currentSP;
             atk = (int)gameStatus.currentEnemy.attack;
             armor = (int)gameStatus.currentEnemy.armor;
-            ability = (int)gameStatus.currentEnemy.ability;
+            ability = gameStatus.currentEnemy.ability;
             miss = gameStatus.currentEnemy.chanceToMiss;
             evade = gameStatus.currentEnemy.chanceToEvade;
             crit = gameStatus.currentEnemy.chanceToCrit;

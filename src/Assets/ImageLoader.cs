@@ -32,7 +32,7 @@ public class ImageLoader : MonoBehaviour
     public void instantiate(GameObject imagePrefab, Enemy enemy, Image[] effectImages)
     {
         this.imagePrefab = imagePrefab;
-        GameObject image = Instantiate(imagePrefab) as GameObject;
+        GameObject image = Instantiate(imagePrefab);
         rePosition(image.GetComponent<Transform>(), parentTransform);
         if (effectImages != null)
         {

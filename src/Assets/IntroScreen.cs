@@ -22,9 +22,8 @@ public class IntroScreen : MonoBehaviour
 
     void Awake()
     {
-        int time = 65 - Random.Range(0, 35);
-        string text1 = string.Format("- {0} BC -\n\n\nIn a land far far away,\n\na gladiator begins his journey.",time);
-        text.text = text1;
+        int year = 65 - Random.Range(0, 35);
+        text.text = string.Format("- {0} BC -\n\n\nIn a land far far away,\n\na gladiator begins his journey.",year);
     }
 
     // Update is called once per frame

@@ -93,7 +93,7 @@ public class Boss : MonoBehaviour {
 		this.gameStatus.shakeCameraVertical();
 		player.getOpponent().interrupt();
 		player.getOpponent().toss0();
-		player.getOpponent().applyDamage((int)(enemy.attack*1),"red","critical");
+		player.getOpponent().applyDamage((int)enemy.attack,"red","critical");
 		player.playSound("smash");
 	}
 

@@ -48,7 +48,7 @@ public class EnemySlotPanel : MonoBehaviour
 		{
 			if (gameStatus.getEnemy(i).isAlive)
 			{
-				GameObject newSlot = Instantiate(enemySlotPrefab) as GameObject;
+				GameObject newSlot = Instantiate(enemySlotPrefab);
 				t = newSlot.transform;
 				t.SetParent(GetComponent<Transform>());
                 t.localScale = GetComponent<Transform>().localScale;
@@ -57,7 +57,7 @@ public class EnemySlotPanel : MonoBehaviour
 			}
 			else
 			{
-				GameObject deadSlot = Instantiate(enemyDeadSlotPrefab) as GameObject;
+				GameObject deadSlot = Instantiate(enemyDeadSlotPrefab);
 				t = deadSlot.transform;
 				t.SetParent(GetComponent<Transform>());
                 t.localScale = GetComponent<Transform>().localScale;

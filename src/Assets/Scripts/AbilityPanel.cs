@@ -34,6 +34,6 @@ public class AbilityPanel : MonoBehaviour
     //the most recently learned first, then the later slot
     private int rank(SavedAction savedAction)
     {
-        return SavedAction.learnedSlot[savedAction.learnedSlotID] * 9 + savedAction.learnedSlotID;
+        return SavedAction.learnedSlot[savedAction.learnedSlotID] * SavedAction.learnedSlot.Length + savedAction.learnedSlotID;
     }
 }

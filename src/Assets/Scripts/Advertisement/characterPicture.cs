@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class characterPicture : MonoBehaviour {
     private Image[] childImage = new Image[6];
-    private Image otherImage;
+    private Image bossFaceImage;
     private Sprite[] bossFaces;
     private bool initiated;
     public Transform playerCanvas;
@@ -25,7 +25,7 @@ public class characterPicture : MonoBehaviour {
         }
         if(isOpponent && GetComponent<Transform>().childCount == childImage.Length + 1){
             bossFaces = Resources.LoadAll<Sprite>("Sprites/Unit/bossFaces");
-            otherImage = GetComponent<Transform>().GetChild(childImage.Length).GetComponent<Image>();
+            bossFaceImage = GetComponent<Transform>().GetChild(childImage.Length).GetComponent<Image>();
         }  
     }
     public void update(int id){
@@ -35,8 +35,8 @@ public class characterPicture : MonoBehaviour {
                 Destroy(childImage[i].transform.gameObject);
             }
         }
-        otherImage.enabled = true;
-        otherImage.sprite = bossFaces[id];
+        bossFaceImage.enabled = true;
+        bossFaceImage.sprite = bossFaces[id];
     }
 
     public void update(SpriteRenderer[] spriteRenderer){

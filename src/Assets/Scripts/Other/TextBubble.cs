@@ -16,15 +16,14 @@ public class TextBubble : MonoBehaviour {
         GameStatus.playBubbleSound();
     }
     private string getText () {
-        string [] s;
+        string [] greetings;
         if(isTrainer) {
-            s = new string [] { "Hit that!", "Show me what you've got!", "Come on!" };
+            greetings = new string [] { "Hit that!", "Show me what you've got!", "Come on!" };
         }else if(isMagic) {
-            s = new string [] { "Hello!", "O it's you!", "You're my favorite customer.", "The other shop keeper is a crook." };
+            greetings = new string [] { "Hello!", "O it's you!", "You're my favorite customer.", "The other shop keeper is a crook." };
         }else {
-            s = new string [] { "Hey there!", "You again!", "You're my favorite customer.", "O hai Johnny I didn't know it was you.", "The other shop keeper is a crook." };
+            greetings = new string [] { "Hey there!", "You again!", "You're my favorite customer.", "O hai Johnny I didn't know it was you.", "The other shop keeper is a crook." };
         }
-        int random = Random.Range(0, s.Length);
-        return s[random];
+        return greetings[Random.Range(0, greetings.Length)];
     }
 }
