@@ -95,7 +95,7 @@ public class Enemy {
     /// </summary>
     public float getPercentHP()
     {
-        return ((float)currentHP / HP);
+        return (currentHP / HP);
     }
 
     /// <summary>
@@ -113,8 +113,6 @@ public class Enemy {
     {
         for (int i = 0; i < this.availableAction.Length; i++)
         {
-            int actionID = this.availableAction[i];
-
             if (this.availableAction[i] == 22)
             {
                 return true;
@@ -131,7 +129,7 @@ public class Enemy {
         this.loadEnemy();
 
         int height = (int)(65 + 1.0333333f * strength);
-        int attr = 0;
+        int bmi = 0;
         int weight = 0;
 
         string title = string.Empty;
@@ -142,19 +140,19 @@ public class Enemy {
         switch (enemyClass)
         {
             case "Warrior":
-                int baseStr = 16;
-                attr = baseStr + strength > 14 ? baseStr + 13 : baseStr + strength;
-                weight = (int)(height * height * attr / 703.0f);
+                int warriorBaseBmi = 16;
+                bmi = warriorBaseBmi + strength > 14 ? warriorBaseBmi + 13 : warriorBaseBmi + strength;
+                weight = (int)(height * height * bmi / 703.0f);
                 break;
             case "Rogue":
-                int baseAgi = 16;
-                attr = baseAgi + strength / 3 * 2 > 8 ? baseAgi + 8 : baseAgi + strength;
-                weight = (int)(height * height * attr / 703.0f);
+                int rogueBaseBmi = 16;
+                bmi = rogueBaseBmi + strength / 3 * 2 > 8 ? rogueBaseBmi + 8 : rogueBaseBmi + strength;
+                weight = (int)(height * height * bmi / 703.0f);
                 break;
             case "Mage":
-                int baseInt = 12;
-                attr = baseInt + strength / 3 * 2 > 6 ? baseInt + 6 : baseInt + strength;
-                weight = (int)(height * height * attr / 703.0f);
+                int mageBaseBmi = 12;
+                bmi = mageBaseBmi + strength / 3 * 2 > 6 ? mageBaseBmi + 6 : mageBaseBmi + strength;
+                weight = (int)(height * height * bmi / 703.0f);
                 break;
             case "Boss":
                 switch (ID)
@@ -186,13 +184,13 @@ public class Enemy {
                         break;
                     case 32:
                         height = 65 + UnityEngine.Random.Range(0, 10);
-                        attr = 20;
-                        weight = (int)(height * height * attr / 703.0f);
+                        bmi = 20;
+                        weight = (int)(height * height * bmi / 703.0f);
                         break;
                     case 33:
                         height = 65 + UnityEngine.Random.Range(0, 10);
-                        attr = 5;
-                        weight = (int)(height * height * attr / 703.0f);
+                        bmi = 5;
+                        weight = (int)(height * height * bmi / 703.0f);
                         break;
                 }
                 break;
@@ -397,10 +395,10 @@ public class Enemy {
     /// <summary>
     /// Gets all necessary stats for the enemy using a given ID.
     /// </summary>
-    public void generateEnemyStats(int i)
+    public void generateEnemyStats(int enemyId)
     {
         // Save ID
-        ID = i;
+        ID = enemyId;
 
         // Default actions to -1: To prevent hardcode breaks
         for (int j = 0; j < availableAction.Length; j++)
@@ -409,9 +407,9 @@ public class Enemy {
         }
 
         // Determine Level. Approach monks without OP-ing the game
-        level = (int)((i + 1) * 18 / 26.0f);
+        level = (int)((enemyId + 1) * 18 / 26.0f);
         if (level == 0) { level = 1; }
-        int stats = i * 3;
+        int stats = enemyId * 3;
 
         // Initialize values
         int[] statsPercent = new int[1];
@@ -748,9 +746,9 @@ public class Enemy {
             }
 
             int[] weapons = new int[3];
-            int[] helmetPercent = new int[3];
-            int[] bootPercent = new int[3];
-            int[] armorPercent = new int[3];
+            int[] helmetIds = new int[3];
+            int[] shieldIds = new int[3];
+            int[] armorIds = new int[3];
 
             switch (enemyClass)
             {
@@ -759,27 +757,27 @@ public class Enemy {
                     {
                         case 0:
                             weapons = new int[] { 41, 47 };
-                            helmetPercent = new int[] { -1, 20, 20, 21 };
-                            bootPercent = new int[] { -1, -1, 70 };
-                            armorPercent = new int[] { -1, -1, 122, 112, 113 };
+                            helmetIds = new int[] { -1, 20, 20, 21 };
+                            shieldIds = new int[] { -1, -1, 70 };
+                            armorIds = new int[] { -1, -1, 122, 112, 113 };
                             break;
                         case 1:
                             weapons = new int[] { 47, 48, 52, 56 };
-                            helmetPercent = new int[] { 20, 21, 21, 22 };
-                            bootPercent = new int[] { -1, 70, 71 };
-                            armorPercent = new int[] { -1, 115, 123, 117 };
+                            helmetIds = new int[] { 20, 21, 21, 22 };
+                            shieldIds = new int[] { -1, 70, 71 };
+                            armorIds = new int[] { -1, 115, 123, 117 };
                             break;
                         case 2:
                             weapons = new int[] { 49, 50, 54, 58 };
-                            helmetPercent = new int[] { 22, 24, 24, 25, 25, 26 };
-                            bootPercent = new int[] { -1, 72, 73 };
-                            armorPercent = new int[] { -1, 117, 114, 116 };
+                            helmetIds = new int[] { 22, 24, 24, 25, 25, 26 };
+                            shieldIds = new int[] { -1, 72, 73 };
+                            armorIds = new int[] { -1, 117, 114, 116 };
                             break;
                         case 3:
                             weapons = new int[] { 50, 51, 54, 55, 58, 59 };
-                            helmetPercent = new int[] { 26, 27, 28 };
-                            bootPercent = new int[] { -1, 74, 75 };
-                            armorPercent = new int[] { -1, 116, 118, 119 };
+                            helmetIds = new int[] { 26, 27, 28 };
+                            shieldIds = new int[] { -1, 74, 75 };
+                            armorIds = new int[] { -1, 116, 118, 119 };
                             break;
                     }
                     break;
@@ -788,27 +786,27 @@ public class Enemy {
                     {
                         case 0:
                             weapons = new int[] { 40, 40, 40, 42 };
-                            helmetPercent = new int[] { -1, 20 };
-                            bootPercent = new int[] { -1 };
-                            armorPercent = new int[] { -1, 122 };
+                            helmetIds = new int[] { -1, 20 };
+                            shieldIds = new int[] { -1 };
+                            armorIds = new int[] { -1, 122 };
                             break;
                         case 1:
                             weapons = new int[] { 40, 42, 42, 42, 43, 43, 43, 44 };
-                            helmetPercent = new int[] { 20, 21 };
-                            bootPercent = new int[] { -1 };
-                            armorPercent = new int[] { -1, 122, 122, 112, 112, 117 };
+                            helmetIds = new int[] { 20, 21 };
+                            shieldIds = new int[] { -1 };
+                            armorIds = new int[] { -1, 122, 122, 112, 112, 117 };
                             break;
                         case 2:
                             weapons = new int[] { 43, 43, 44, 44, 44, 44, 45, 46 };
-                            helmetPercent = new int[] { -1, 33, 32, 30 };
-                            bootPercent = new int[] { -1 };
-                            armorPercent = new int[] { 117, 120 };
+                            helmetIds = new int[] { -1, 33, 32, 30 };
+                            shieldIds = new int[] { -1 };
+                            armorIds = new int[] { 117, 120 };
                             break;
                         case 3:
                             weapons = new int[] { 44, 45, 45, 46, 46 };
-                            helmetPercent = new int[] { 30, 31, -1 };
-                            bootPercent = new int[] { -1 };
-                            armorPercent = new int[] { 120, 121 };
+                            helmetIds = new int[] { 30, 31, -1 };
+                            shieldIds = new int[] { -1 };
+                            armorIds = new int[] { 120, 121 };
                             break;
                     }
                     break;
@@ -817,36 +815,36 @@ public class Enemy {
                     {
                         case 0:
                             weapons = new int[] { -1, 60, 61 };
-                            helmetPercent = new int[] { -1, 20 };
-                            bootPercent = new int[] { -1 };
-                            armorPercent = new int[] { -1, 112, 124 };
+                            helmetIds = new int[] { -1, 20 };
+                            shieldIds = new int[] { -1 };
+                            armorIds = new int[] { -1, 112, 124 };
                             break;
                         case 1:
                             weapons = new int[] { 61, 62 };
-                            helmetPercent = new int[] { -1, -1, 20, 21 };
-                            bootPercent = new int[] { -1 };
-                            armorPercent = new int[] { -1, 124, 125 };
+                            helmetIds = new int[] { -1, -1, 20, 21 };
+                            shieldIds = new int[] { -1 };
+                            armorIds = new int[] { -1, 124, 125 };
                             break;
                         case 2:
                             weapons = new int[] { 62, 63 };
-                            helmetPercent = new int[] { 20, 21, 35, 32 };
-                            bootPercent = new int[] { -1 };
-                            armorPercent = new int[] { 124, 125, 126 };
+                            helmetIds = new int[] { 20, 21, 35, 32 };
+                            shieldIds = new int[] { -1 };
+                            armorIds = new int[] { 124, 125, 126 };
                             break;
                         case 3:
                             weapons = new int[] { 64, 63 };
-                            helmetPercent = new int[] { 35, 37, 32 };
-                            bootPercent = new int[] { -1 };
-                            armorPercent = new int[] { 125, 126, 127 };
+                            helmetIds = new int[] { 35, 37, 32 };
+                            shieldIds = new int[] { -1 };
+                            armorIds = new int[] { 125, 126, 127 };
                             break;
                     }
                     break;
             }
 
             items[0] = getRandomValueFromArray(weapons);
-            items[1] = getRandomValueFromArray(helmetPercent);
-            items[2] = getRandomValueFromArray(bootPercent);
-            items[3] = getRandomValueFromArray(armorPercent);
+            items[1] = getRandomValueFromArray(helmetIds);
+            items[2] = getRandomValueFromArray(shieldIds);
+            items[3] = getRandomValueFromArray(armorIds);
 
             chanceToLifeSteal = chanceToBleed = chanceToStun = chanceToMiss = chanceToEvade = chanceToCrit = chanceToBounce = 0;
 
@@ -867,18 +865,18 @@ public class Enemy {
                     hidesHair = database.FetchItemByID(items[i]).hidesHair;
                 }
 
-                Item temp = database.FetchItemByID(items[i]);
+                Item item = database.FetchItemByID(items[i]);
 
                 if (i == 0)
                 {
                     this.weaponID = items[i];
                 }
 
-                equipment[i] = temp.spriteID;
+                equipment[i] = item.spriteID;
 
                 if (loaded == 0)
                 {
-                    updateStats(temp);
+                    updateStats(item);
                 }
             }
             else
@@ -1031,8 +1029,6 @@ public class Enemy {
         Action action = this.gameStatus.getAction(this.gameStatus.getActionId("sleep"));
 
         float manaRegen = (int)(MP / 10 + intellect / 5f);
-
-        float staminaCost = 10 + action.getStaminaCost();
 
         float hpRegen = action.getDamage();
 
@@ -1220,12 +1216,12 @@ public class Enemy {
 
     public float getMPRatio()
     {
-        return (float)currentMP / (float)MP;
+        return currentMP / MP;
     }
 
     public float getHPRatio()
     {
-        return (float)currentHP / (float)HP;
+        return currentHP / HP;
     }
 
     public int getExperience()

@@ -993,11 +993,11 @@ public class Shop : MonoBehaviour
 
 	public void goToPage(int page){
 		previousPage = currentPage;
-		for(int i = currentPage * 12; i < (currentPage + 1) * 12; i++){
+		for(int i = currentPage * itemsPerPage; i < (currentPage + 1) * itemsPerPage; i++){
 			itemSlots [i].gameObject.SetActive (false);
 		}
 		currentPage = page;
-		for(int i = currentPage * 12; i < (currentPage + 1) * 12; i++){
+		for(int i = currentPage * itemsPerPage; i < (currentPage + 1) * itemsPerPage; i++){
 			itemSlots [i].gameObject.SetActive (true);
 		}
 		updateArrows ();
@@ -1006,7 +1006,7 @@ public class Shop : MonoBehaviour
 	private void createSlots(){
 		Transform transform = GetComponent<Transform>();
 		itemSlots = new Transform[60];
-		for(int i = 0; i < 60; i++){
+		for(int i = 0; i < itemSlots.Length; i++){
 			GameObject temp = Instantiate(slotPrefab);
 			itemSlots[i] = temp.GetComponent<Transform>();
 			itemSlots[i].SetParent(transform);
