@@ -14,7 +14,7 @@ public class Player : MonoBehaviour {
  	public int direction = 1;
 
    	public int forward = 1;
-	private Moving action;
+	private Moving movement;
 	public  bool turn;
 	public State currentState;
 	private float speed = 2f;
@@ -46,7 +46,7 @@ public class Player : MonoBehaviour {
 	private bool isPlayer;
 
 	private float timeToWait;
-	private float dT;
+	private float timeWaited;
 	private bool isWaiting;
 
 	private bool isBlocking;
@@ -101,7 +101,7 @@ public class Player : MonoBehaviour {
   	private static Dictionary<string,int> am;
   	private int hungerLevel;
 
-  	private int instakill;
+  	private int timesDamaged;
 
   	private GameObject deadExplosionObject;
 
@@ -172,7 +172,7 @@ public class Player : MonoBehaviour {
 		this.audioSource = GetComponent<AudioSource>();
 
 		turnCount = 0;
-		action = Moving.Stop;
+		movement = Moving.Stop;
 		currentState = State.thinking;
 		currentHealth = health;
 		playerTransform = this.gameObject.GetComponent<RectTransform>();
@@ -238,7 +238,7 @@ public class Player : MonoBehaviour {
 	private void setUpExtras(){
 		this.CBTsize = 40;
 
-		for(int i=0; i<5;i++)
+		for(int i=0; i<this.CBTprefab.Length;i++)
 		{
 			this.CBTprefab[i] = ObjectPooler.getPrefab("CBT");
 			Transform t = this.CBTprefab[i].GetComponent<Transform>();
@@ -798,25 +798,25 @@ public class Player : MonoBehaviour {
 				playSound("heal");
 				break;
 			case "charge":
-				int value2 = 0;
-				float tempVar;
+				int manaGain = 0;
+				float stamina;
 				int intel;
 				if(this.isPlayer)
 				{
 					intel = this.gameStatus.getIntellect();
-					tempVar = this.gameStatus.currentStamina;
+					stamina = this.gameStatus.currentStamina;
 					this.gameStatus.refreshActionButtonsCharge();
 					//how many ever percent left on the current stamina to this exponent
-					value2 = (int)(currentAction.getStaminaCost()*(1.0f*(intel/10f)));
-					this.gameStatus.updateMana(value2);
+					manaGain = (int)(currentAction.getStaminaCost()*(1.0f*(intel/10f)));
+					this.gameStatus.updateMana(manaGain);
 				}
 				else
 				{
 					intel = this.gameStatus.currentEnemy.intellect;
-					tempVar = this.gameStatus.currentEnemy.currentSP;
+					stamina = this.gameStatus.currentEnemy.currentSP;
 					//how many ever percent left on the current stamina to this exponent
-					value2 = (int)(currentAction.getStaminaCost()*(1.0f*(intel/10f)));
-					this.gameStatus.currentEnemy.updateMana(value2);
+					manaGain = (int)(currentAction.getStaminaCost()*(1.0f*(intel/10f)));
+					this.gameStatus.currentEnemy.updateMana(manaGain);
 				}
 				break;
 			case "haste":
@@ -827,31 +827,31 @@ public class Player : MonoBehaviour {
 				break;
 			case "manasteal":
 				playSound("woosh");
-				int tempInt = 0;
-				int tempInt2 = 0;
+				int playerIntellect = 0;
+				int enemyIntellect = 0;
 				int amount = 0;
-				int tempMana = 0;
+				int targetMana = 0;
 				if(isPlayer)
 				{
-					tempInt = this.gameStatus.getIntellect();
-					amount = (int)currentAction.getDamage() + tempInt;
-					tempMana = (int)this.gameStatus.currentEnemy.currentMP;
+					playerIntellect = this.gameStatus.getIntellect();
+					amount = (int)currentAction.getDamage() + playerIntellect;
+					targetMana = (int)this.gameStatus.currentEnemy.currentMP;
 					
-					if(tempMana < amount)
+					if(targetMana < amount)
 					{
-						amount = tempMana;
+						amount = targetMana;
 					}
 					this.gameStatus.currentEnemy.updateMana(-amount);
 					this.gameStatus.updateMana(amount);
 				}
 				else
 				{
-					tempInt2 = this.gameStatus.currentEnemy.intellect;
-					amount = (int)currentAction.getDamage() + tempInt2;
-					tempMana = (int)this.gameStatus.currentMana;
-					if(tempMana < amount)
+					enemyIntellect = this.gameStatus.currentEnemy.intellect;
+					amount = (int)currentAction.getDamage() + enemyIntellect;
+					targetMana = (int)this.gameStatus.currentMana;
+					if(targetMana < amount)
 					{
-						amount = tempMana;
+						amount = targetMana;
 					}
 					this.gameStatus.updateMana(-amount);
 					this.gameStatus.currentEnemy.updateMana(amount);
@@ -894,8 +894,7 @@ public class Player : MonoBehaviour {
 			GameObject dust = ObjectPooler.instantiate("dustmissile");
 			if(dust != null)
 			{
-				Transform t = dust.transform;
-				this.rePosition(t,this.playerTransform,false);
+				this.rePosition(dust.transform,this.playerTransform,false);
 				dust.SetActive(true);
 			}
 			this.playSound("dust",.05f);
@@ -1253,17 +1252,17 @@ public class Player : MonoBehaviour {
 		}
 		this.spriteTransform.GetComponent<Animator>().SetBool("Walk",true);
 		if (str == "forward") {
-			action = Moving.Forward;
+			movement = Moving.Forward;
 			direction = forward;
 
 
 			this.initDust();
 		} else if (str == "back") {
 			this.GetComponent<Transform> ().GetComponent<BoxCollider2D> ().enabled = false; // make sure you cant collide with the other player a
-			action = Moving.Back;
+			movement = Moving.Back;
 			direction = -this.forward;
 		} else if (str == "evade") {
-			action = Moving.Evade;
+			movement = Moving.Evade;
 			direction = -this.forward;
 		}
 		this.currentState = State.moving; // used in conjunction with the collider2d to 
@@ -1291,7 +1290,7 @@ public class Player : MonoBehaviour {
 		this.spriteTransform.GetComponent<Animator>().SetBool("Walk",false);
 		this.GetComponent<Transform>().GetComponent<BoxCollider2D>().enabled = true;
 		
-		action = Moving.Stop;
+		movement = Moving.Stop;
 		direction = this.forward;
 	}
 	/// <summary>
@@ -1309,7 +1308,7 @@ public class Player : MonoBehaviour {
 	/// <param name="deltaTime">Delta time. math time from FixedUpdate</param>
 	private void moving(float deltaTime)
 	{
-		switch(action)
+		switch(movement)
 		{
 			case Moving.Forward:
 				playerTransform.Translate(Vector2.right * deltaTime * speed * direction);
@@ -1629,7 +1628,7 @@ public class Player : MonoBehaviour {
 						spriteTransform.GetComponent<Animator>().SetTrigger("Hit_0");
 					}
 
-					action = Moving.Jump;//jumps back to the original position so the player can see the attack
+					movement = Moving.Jump;//jumps back to the original position so the player can see the attack
 
 				} else {
 
@@ -1647,7 +1646,7 @@ public class Player : MonoBehaviour {
 				 * MISSED!
 				 * **/
 				spriteTransform.GetComponent<Animator>().SetTrigger("miss");
-				action = Moving.Jump;
+				movement = Moving.Jump;
 			}
 
 		} 
@@ -1824,7 +1823,7 @@ public class Player : MonoBehaviour {
 	private void waitFor(float seconds)
 	{
 		timeToWait = seconds;
-		dT = 0;
+		timeWaited = 0;
 		this.isWaiting = true;
 		
 		currentState = State.waiting;
@@ -1921,8 +1920,8 @@ public class Player : MonoBehaviour {
 
 	private void wait(float deltaTime)
 	{
-		dT += deltaTime;
-		if(dT >= timeToWait)
+		timeWaited += deltaTime;
+		if(timeWaited >= timeToWait)
 		{
 			this.isWaiting = false;
 			if(isShouting)
@@ -2070,7 +2069,7 @@ public class Player : MonoBehaviour {
 	public bool applyDamage(int damage,string color, string type, int isMagic = 0)
 	{
 
-		this.instakill++;
+		this.timesDamaged++;
 
 		bool hasLived = true;
 		Enemy enemy = this.gameStatus.currentEnemy;
@@ -2078,11 +2077,11 @@ public class Player : MonoBehaviour {
 
 		if(this.hungerLevel == 1)
 		{
-			damage = (int)((float)damage * 1.2f);
+			damage = (int)(damage * 1.2f);
 		}
 		else if(this.hungerLevel == 2)
 		{
-			damage = (int)((float)damage * 1.4f);
+			damage = (int)(damage * 1.4f);
 		}
 
 		if(isBlocking)
@@ -2091,7 +2090,7 @@ public class Player : MonoBehaviour {
 		}
 		if(this.isWeaken)
 		{
-			damage = (int)((float)damage * 1.333f);
+			damage = (int)(damage * 1.333f);
 		}
 
 		if(isPlayer)
@@ -2264,7 +2263,7 @@ public class Player : MonoBehaviour {
 			this.checkIfAlive(hasLived);
 		}
 
-		if(!isPlayer && !hasLived && this.instakill == 1)
+		if(!isPlayer && !hasLived && this.timesDamaged == 1)
 		{
 			Trophy.unlockTrophy("instakill");
 		}
@@ -2299,8 +2298,8 @@ public class Player : MonoBehaviour {
 	private void applyLifeSteal(int damage, Enemy currentEnemy)
 	{
 		if (!this.isPlayer) {
-			int enemyLifeSteal = this.gameStatus.chanceToLifeSteal;
-			if (enemyLifeSteal <= 0) {
+			int baseLifeSteal = this.gameStatus.chanceToLifeSteal;
+			if (baseLifeSteal <= 0) {
 				return;
 			}
 			int lifeSteal = this.gameStatus.chanceToLifeSteal + this.gameStatus.getIntellect ();
@@ -2309,8 +2308,8 @@ public class Player : MonoBehaviour {
 				this.gameStatus.updateHealth (amount);
 			}
 		} else {
-			int enemyLifeSteal = currentEnemy.chanceToLifeSteal;			
-			if (enemyLifeSteal <= 0) {
+			int baseLifeSteal = currentEnemy.chanceToLifeSteal;			
+			if (baseLifeSteal <= 0) {
 				return;
 			}
 
@@ -2426,7 +2425,7 @@ public class Player : MonoBehaviour {
 			dmg = 1;
 		}
 		
-		return (int)dmg;
+		return dmg;
 	}
 
 	private int applyMagicArmor(int dmg, bool isPlayer)
@@ -2441,18 +2440,18 @@ public class Player : MonoBehaviour {
 			magicArmor = this.gameStatus.currentEnemy.magicArmor;
 		}
 		
-		float runner = 1f - (magicArmor / 120f);
+		float damageFactor = 1f - (magicArmor / 120f);
 		if(this.isWeaken)
 		{
-			runner = 1;
+			damageFactor = 1;
 		}
-		dmg = (int)(dmg * runner);
+		dmg = (int)(dmg * damageFactor);
 
 		if(dmg <= 0)
 		{
 			dmg = 1;
 		}
-		return (int)dmg;
+		return dmg;
 	}
 
 	public GameObject createSplashEffect(string effect){
