@@ -31,7 +31,7 @@ public class CameraController : MonoBehaviour {
 	public bool isPalace = false;
 
 	private Vector2 initialPosition;
-	private Vector2 savedPositionPosition;
+	private Vector2 savedPosition;
 	private Vector3 _min, _max;
 	private Vector3 currentPosition;
 	private bool moving;
@@ -166,13 +166,13 @@ public class CameraController : MonoBehaviour {
 	public void horizontalShake(){
 		this.shakeID = 1;
 		this.shakeTimeStarted = 0;
-		this.savedPositionPosition = (Vector2)transform.position;
+		this.savedPosition = (Vector2)transform.position;
 		this.shakeTime = .5f;
 	}
 	public void verticalShake(){
 		this.shakeID = 2;
 		this.shakeTimeStarted = 0;
-		this.savedPositionPosition = (Vector2)transform.position;
+		this.savedPosition = (Vector2)transform.position;
 		this.shakeTime = .5f;
 	}
 
@@ -185,11 +185,11 @@ public class CameraController : MonoBehaviour {
 				this.shakeID = 0;
 			}
 			if(this.shakeID == 1){
-				this.transform.position = new Vector2(savedPositionPosition.x + .1f*Mathf.Cos(t*20)*((1-t/shakeTime)),savedPositionPosition.y);
+				this.transform.position = new Vector2(savedPosition.x + .1f*Mathf.Cos(t*20)*((1-t/shakeTime)),savedPosition.y);
 				updateParallax();
 				return;
 			}else if(this.shakeID == 2){
-				this.transform.position = new Vector2(savedPositionPosition.x,savedPositionPosition.y+ .1f*Mathf.Cos(t*20)*((1-t/shakeTime)));
+				this.transform.position = new Vector2(savedPosition.x,savedPosition.y+ .1f*Mathf.Cos(t*20)*((1-t/shakeTime)));
 				updateParallax();
 				return;
 			}

@@ -68,38 +68,38 @@ public class CharacterBuilder : MonoBehaviour {
         {
             return;
         }
-        float sizeMultipier = 0.0f;
+        float sizeMultiplier = 0.0f;
         if (isPlayer)
         {
-            sizeMultipier = 1 + (gameStatus.getStrength() / 30.0f) * 0.25f;
+            sizeMultiplier = 1 + (gameStatus.getStrength() / 30.0f) * 0.25f;
         }
         else
         {
-		    sizeMultipier = 1 + (gameStatus.currentEnemy.strength / 30.0f) * 0.25f;
+		    sizeMultiplier = 1 + (gameStatus.currentEnemy.strength / 30.0f) * 0.25f;
         }
-        if (sizeMultipier >= 1.25f)
+        if (sizeMultiplier >= 1.25f)
         {
-            sizeMultipier = 1.25f;
+            sizeMultiplier = 1.25f;
         }
 
-        float characterV = 0.15f * (sizeMultipier - 1);
+        float verticalOffset = 0.15f * (sizeMultiplier - 1);
 
         if (isImage)
         {
             for (int i = 0, length = bodyImage.Length; i < length; i++)
             {
-                Transform temp = bodyImage[i].GetComponent<Transform>();
-                temp.localPosition = new Vector2(0, characterV);
-                temp.localScale = new Vector3(initialSize.x * sizeMultipier, initialSize.y * sizeMultipier, initialSize.z * sizeMultipier);
+                Transform bodyPartTransform = bodyImage[i].GetComponent<Transform>();
+                bodyPartTransform.localPosition = new Vector2(0, verticalOffset);
+                bodyPartTransform.localScale = new Vector3(initialSize.x * sizeMultiplier, initialSize.y * sizeMultiplier, initialSize.z * sizeMultiplier);
             }
         }
         else
         {
             for (int i = 0, length = bodySprite.Length; i < length; i++)
             {
-                Transform temp = bodySprite[i].GetComponent<Transform>();
-                temp.localPosition = new Vector2(0, characterV);
-                temp.localScale = new Vector3(initialSize.x * sizeMultipier, initialSize.y * sizeMultipier, initialSize.z * sizeMultipier);
+                Transform bodyPartTransform = bodySprite[i].GetComponent<Transform>();
+                bodyPartTransform.localPosition = new Vector2(0, verticalOffset);
+                bodyPartTransform.localScale = new Vector3(initialSize.x * sizeMultiplier, initialSize.y * sizeMultiplier, initialSize.z * sizeMultiplier);
             }
         }
     }
@@ -351,7 +351,6 @@ public class CharacterBuilder : MonoBehaviour {
             for (int i = 0; i < bodyImage.Length; i++)
             {
 
-                GameObject thisBodyPart = bodyImage[i].transform.gameObject;
                 bodyImage[i].color = new Color32(0, 0, 0, 255);
             }
         }
@@ -372,7 +371,6 @@ public class CharacterBuilder : MonoBehaviour {
             for (int i = 0; i < bodyImage.Length; i++)
             {
 
-                GameObject thisBodyPart = bodyImage[i].transform.gameObject;
                 bodyImage[i].color = new Color32(255, 255, 255, 255);
             }
         }

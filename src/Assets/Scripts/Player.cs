@@ -98,7 +98,6 @@ public class Player : MonoBehaviour {
   	private Action nextActionToCast;
   	private Action chargingAction;
   	private Action currentAction;
-  	private static Dictionary<string,int> am;
   	private int hungerLevel;
 
   	private int timesDamaged;

@@ -10,7 +10,7 @@ public class PointerListener : MonoBehaviour, IPointerDownHandler, IPointerUpHan
     public Image iconImage;
     public Button button;
 
-    private GameObject tempObject;
+    private GameObject descriptionObject;
 
     private float timePressed;
     private bool isPressed;
@@ -31,13 +31,13 @@ public class PointerListener : MonoBehaviour, IPointerDownHandler, IPointerUpHan
             timePressed += deltaTime;
             if (timePressed >= 0.2f) {
                 isPressed = false;
-                tempObject = Instantiate(descriptionPrefab);
-                Transform temp = tempObject.GetComponent<Transform>();
-                temp.GetComponent<ActionDescription>().initiateDescription(gameStatus.getActionByID(id));
+                descriptionObject = Instantiate(descriptionPrefab);
+                Transform descriptionTransform = descriptionObject.GetComponent<Transform>();
+                descriptionTransform.GetComponent<ActionDescription>().initiateDescription(gameStatus.getActionByID(id));
 
-                temp.SetParent(transform);
-                temp.position = transform.position;
-                temp.localScale = new Vector3(1, 1, 1);
+                descriptionTransform.SetParent(transform);
+                descriptionTransform.position = transform.position;
+                descriptionTransform.localScale = new Vector3(1, 1, 1);
                 
             }
         }
@@ -58,7 +58,7 @@ public class PointerListener : MonoBehaviour, IPointerDownHandler, IPointerUpHan
     public void OnPointerUp(PointerEventData eventData) {
  
         isPressed = false;
-        Destroy(tempObject);
+        Destroy(descriptionObject);
 
     }
 

@@ -103,7 +103,6 @@ public 	AvailableAction(int actionID, int ID,Action action, Enemy currentEnemy, 
 
 		float currentSP = currentEnemy.currentSP;
 		float currentMP = currentEnemy.currentMP;
-		float currentHP = currentEnemy.currentHP;
 		float hpP = currentEnemy.getPercentHP();
 
 		if(action.getStaminaCost() <= currentSP && action.getManaCost() <= currentMP)

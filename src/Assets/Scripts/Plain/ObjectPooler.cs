@@ -58,7 +58,7 @@ public class ObjectPooler : MonoBehaviour
 		{
 			for (int i = 0;i < 2;i++)
 			{
-				GameObject gObj =(GameObject)Instantiate(obj);
+				GameObject gObj =Instantiate(obj);
 				gObj.name = objects[index].name;
 				gObj.GetComponent<Transform>().SetParent(currentTransform);
 				gObj.SetActive(false);
@@ -76,7 +76,7 @@ public class ObjectPooler : MonoBehaviour
 		{
 			for (int i = 0;i < 2;i++)
 			{
-				GameObject gObj =(GameObject)Instantiate(obj);
+				GameObject gObj =Instantiate(obj);
 				gObj.name = objects[index].name;
 				gObj.GetComponent<Transform>().SetParent(currentTransform);
 				gObj.SetActive(false);
@@ -95,7 +95,7 @@ public class ObjectPooler : MonoBehaviour
 		{
 			for (int i = 0;i < 2;i++)
 			{
-				GameObject gObj =(GameObject)Instantiate(obj);
+				GameObject gObj =Instantiate(obj);
 				gObj.name = objects[index].name;
 				gObj.GetComponent<Transform>().SetParent(currentTransform);
 				gObj.SetActive(false);
@@ -157,13 +157,13 @@ public class ObjectPooler : MonoBehaviour
 		switch (str)
 		{
 		case "CBT":
-			gObj = (GameObject)Instantiate(extraPool[0]);
+			gObj = Instantiate(extraPool[0]);
 			break;
 		case "dust":
-			gObj = (GameObject)Instantiate(extraPool[1]);
+			gObj = Instantiate(extraPool[1]);
 			break;
 		case "textBubble":
-			gObj = (GameObject)Instantiate(extraPool[2]);
+			gObj = Instantiate(extraPool[2]);
 			break;
 		}
 		gObj.GetComponent<Transform>().SetParent(currentTransform);

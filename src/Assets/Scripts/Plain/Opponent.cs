@@ -48,7 +48,7 @@ public class Opponent : MonoBehaviour
 
 	private void initSplash()
 	{
-		GameObject obj = (GameObject)Instantiate(Splash);
+		GameObject obj = Instantiate(Splash);
 		obj.transform.SetParent(opponent.transform);
 		obj.transform.position = opponent.transform.position;
 		obj.transform.localScale = opponent.transform.localScale; 

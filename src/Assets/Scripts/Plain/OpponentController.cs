@@ -38,19 +38,19 @@ public class OpponentController : MonoBehaviour
 		actionList = gameStatus.getActionList ();
 		ID = currentEnemy.ID;
 		actionCount = 0;
-		int[] temp = currentEnemy.availableAction;
+		int[] availableActions = currentEnemy.availableAction;
 
-		for(int i = 0;i < temp.Length;i++)
+		for(int i = 0;i < availableActions.Length;i++)
 		{
-			if(temp[i] != -1)
+			if(availableActions[i] != -1)
 				actionCount++;
 		}
 		possibleAction = new int[actionCount];
 		int index = 0;
-		for(int i = 0;i < temp.Length;i++)
+		for(int i = 0;i < availableActions.Length;i++)
 		{
-			if(temp[i] != -1)
-				possibleAction[index++] = temp[i];
+			if(availableActions[i] != -1)
+				possibleAction[index++] = availableActions[i];
 		}
 
 		if (ID >= 27) 
@@ -127,9 +127,6 @@ public class OpponentController : MonoBehaviour
 	private void doBossAction()
 	{
 		UnityEngine.Debug.Log("----------------------------------------->OPPONENT ACTION IN PROGRESS " + isBoss);
-		float currentSP = currentEnemy.currentSP;
-		float currentMP = currentEnemy.currentMP;
-		float currentHP = currentEnemy.currentHP;
 		float hpP = currentEnemy.getPercentHP();
 		UnityEngine.Debug.Log ("DOING ACTION: ... PERCENT HP: " + hpP);
 		//Only during boss battle
@@ -441,27 +438,27 @@ public class OpponentController : MonoBehaviour
 	{
 		int size = 0;
 
-		List<AvailableAction> tempList = new List<AvailableAction> ();
+		List<AvailableAction> usableActions = new List<AvailableAction> ();
 
 		for (int i = 0; i < actionsInQueueList.Count; i++) 
 		{
 
-			AvailableAction tempAction = actionsInQueueList[i];
-			bool isAvailable = tempAction.initialize ();
+			AvailableAction candidate = actionsInQueueList[i];
+			bool isAvailable = candidate.initialize ();
 			if(isAvailable)
 			{
 				size++;
-				tempList.Add(tempAction);
+				usableActions.Add(candidate);
 			}
 			
 		}
-		tempList.Sort ();
+		usableActions.Sort ();
 		UnityEngine.Debug.Log ("Possible actions found:" + size);
 
 		if(size == 2)
 		{
 			int[] chance = new int[]{0,0,1};
-			if(chance[UnityEngine.Random.Range (0,3)] == 0)
+			if(chance[UnityEngine.Random.Range (0,chance.Length)] == 0)
 				opponent.opponentDoAction(new Player.actionInQueue(opponent.sleep));
 			else
 			{
@@ -486,14 +483,14 @@ public class OpponentController : MonoBehaviour
 		{
 			index = size - 1;
 		}
-		AvailableAction action = tempList[index];
+		AvailableAction action = usableActions[index];
 		int activateAction = action.cast ();
 	
 		if(opponent.getIsFrozen())
 		{
-			if(tempList[0].getPriority() >= 9000)
+			if(usableActions[0].getPriority() >= 9000)
 			{
-				activateAction = tempList[0].cast();
+				activateAction = usableActions[0].cast();
 			}
 			else
 			{
