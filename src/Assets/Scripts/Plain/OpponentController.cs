@@ -10,7 +10,7 @@ public class OpponentController : MonoBehaviour
 	private bool startAction;
 	private bool isWaiting;
 	private float timeToWait;
-	private float dT;
+	private float timeWaited;
 	private Enemy currentEnemy;
 	private List<Action> actionList;
 	private int[] possibleAction;
@@ -84,7 +84,7 @@ public class OpponentController : MonoBehaviour
 				startAction = true;
 				timeToWait = 1; 
 				isWaiting = true;
-				dT = 0;
+				timeWaited = 0;
 			}
 			else if(opponent.currentState == Player.State.thinking) 
 			{
@@ -117,8 +117,8 @@ public class OpponentController : MonoBehaviour
 
 	void wait(float deltaTime)
 	{
-		dT += deltaTime;
-		if(dT >= timeToWait)
+		timeWaited += deltaTime;
+		if(timeWaited >= timeToWait)
 		{
 			isWaiting = false;
 		}
